@@ -1,0 +1,12 @@
+namespace DortaVan.PCL.Helpers
+{
+    /// <summary>
+    /// 1 = Es-MX 2 = En-US
+    /// </summary>
+    public enum AppLanguage
+    {
+        NotDefined,
+        Spanish,
+        English
+    }
+}

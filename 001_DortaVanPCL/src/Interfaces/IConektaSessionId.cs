@@ -1,0 +1,11 @@
+namespace DortaVan.PCL.Interfaces
+{
+    // CONEKTA
+    public interface IConektaSessionId
+	{
+		string GetDeviceFingerPrint();
+        
+        void SetFingerprint(string fingerprint);
+
+    }
+}
