@@ -98,7 +98,7 @@ namespace DortaVanCliente.Droid
             await UpdateLastLocation();
 
             var savedLogin = PreferencesHelper.GetSavedLoginMethod();
-            if (savedLogin == AuthMethods.Ninguno)
+            if (savedLogin == AuthMethods.NotLogged)
             {
                 StartActivity(typeof(LoginSocialActivity));
             }
@@ -278,7 +278,7 @@ namespace DortaVanCliente.Droid
             if (!string.IsNullOrWhiteSpace(mensaje))
             {
                 SendToast(mensaje);
-                PreferencesHelper.SetSavedLoginMethod(AuthMethods.Ninguno);
+                PreferencesHelper.SetSavedLoginMethod(AuthMethods.NotLogged);
                 StartActivity(typeof(LoginSocialActivity));
                 return;
             }
@@ -288,7 +288,7 @@ namespace DortaVanCliente.Droid
             if (actualUrlNumber != urlNumberToValidate)
             {
                 SendToast("Has cambiado de ciudad, necesitas volver a iniciar sesión.");
-                PreferencesHelper.SetSavedLoginMethod(AuthMethods.Ninguno);
+                PreferencesHelper.SetSavedLoginMethod(AuthMethods.NotLogged);
                 StartActivity(typeof(LoginSocialActivity));
             }
         }

@@ -5,9 +5,10 @@ namespace DortaVan.PCL.Configuration
         public static int URL_API_NUMBER = 0;
         private static string URL_API = "";
 
-        private static string URL_API_MEXICALI = "http://api1.example/";
-        private static string URL_API_TIJUANA = "http://api2.example/";
-        private static string URL_API_GOOGLE = "https://maps.googleapis.com/maps/api";
+        // Each base can be pointed at another server through its environment variable.
+        private static string URL_API_MEXICALI = System.Environment.GetEnvironmentVariable("DORTAVAN_API_URL_1") ?? "http://api1.example/";
+        private static string URL_API_TIJUANA = System.Environment.GetEnvironmentVariable("DORTAVAN_API_URL_2") ?? "http://api2.example/";
+        private static string URL_API_GOOGLE = System.Environment.GetEnvironmentVariable("DORTAVAN_GOOGLE_API_URL") ?? "https://maps.googleapis.com/maps/api";
         public static void SetUrlAPI(int urlApiNumber)
         {
             URL_API_NUMBER = urlApiNumber;
@@ -40,8 +41,8 @@ namespace DortaVan.PCL.Configuration
             internal static string clienteValidarCodigoSeguridadPath => $"{URL_API}/Autentificacion/ValidarCodigoSeguridad";
             internal static string clienteObtenerCodigoSeguridadPath => $"{URL_API}/Autentificacion/ObtenerClienteCodigoSeguridad";
             internal static string clienteObtenerCodigoSeguridadRecuperarPWPath => $"{URL_API}/Autentificacion/ObtenerClienteCodigoSeguridadRecuperarPW";
-            internal static string clienteLoginPath_MEXICALI => "http://api1.example//Autentificacion/LoginCliente";
-            internal static string clienteLoginPath_TIJUANA => "http://api2.example//Autentificacion/LoginCliente";
+            internal static string clienteLoginPath_MEXICALI => $"{URL_API_MEXICALI}/Autentificacion/LoginCliente";
+            internal static string clienteLoginPath_TIJUANA => $"{URL_API_TIJUANA}/Autentificacion/LoginCliente";
 
             internal static string clienteObtenerUsuarioSesionPath => $"{URL_API}/Autentificacion/llenarSessionUsuario";
             internal static string clienteActualizarUsuarioPath => $"{URL_API}/Autentificacion/UpdateDatosGenerales";

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net;
 using DortaVan.PCL.Configuration;
 using DortaVan.PCL.Helpers;
-using DortaVan.PCL.Helpers.ErrorHandling;
 using DortaVan.PCL.Models.Soporte;
 using DortaVan.PCL.Models.Tarifa;
 using System.Threading.Tasks;

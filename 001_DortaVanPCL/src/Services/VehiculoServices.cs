@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net;
 using DortaVan.PCL.Configuration;
 using DortaVan.PCL.Helpers;
-using DortaVan.PCL.Helpers.ErrorHandling;
 using DortaVan.PCL.Models.Vehiculo;
 using System.Threading.Tasks;
 using Newtonsoft.Json;

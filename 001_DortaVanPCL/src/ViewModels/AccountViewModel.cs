@@ -29,8 +29,8 @@ namespace DortaVan.PCL.ViewModels
         public event EventHandler<BaseEventArgs> OnCheckCorreoValidoFinished;
 
         //Data
-        public CheckTelefonoContainer checkTelefono { get; set; }
-        public CheckCorreoContainer checkCorreo { get; set; }
+        public CheckTelefonoContainer checkTelefono { get; set; } = new CheckTelefonoContainer();
+        public CheckCorreoContainer checkCorreo { get; set; } = new CheckCorreoContainer();
 
         //Services
         public async Task ClienteActualizarPerfil(Profile perfil)

@@ -27,7 +27,7 @@ namespace DortaVan.PCL.ViewModels
 		public string TerminosCondiciones { get; set; }
 		public string AvisoPrivacidad { get; set; }
 
-		public VersionAppContainer versionApp { get; set; }
+		public VersionAppContainer versionApp { get; set; } = new VersionAppContainer();
 
 
 		public event EventHandler<BaseEventArgs> OnObtenerTerminosCondicionesFinished;

@@ -4,9 +4,7 @@ using Newtonsoft;
 using Newtonsoft.Json;
 using DortaVan.PCL.Helpers;
 using DortaVan.PCL.Models.Conductor;
-using DortaVan.PCL.Models.Client;
 using DortaVan.PCL.Models.Location;
-using DortaVan.PCL.Models.Tarjeta;
 
 namespace DortaVan.PCL.Models.Servicios
 {

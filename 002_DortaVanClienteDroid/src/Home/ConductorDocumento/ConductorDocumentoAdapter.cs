@@ -6,7 +6,6 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using DortaVan.PCL.Models.Conductor;
-using DortaVan.PCL.ViewModels.Cuenta;
 using DortaVanCliente.Droid;
 
 namespace DortaVanCliente.Droid.Home.ConductorDocumento

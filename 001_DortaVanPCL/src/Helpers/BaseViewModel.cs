@@ -1,0 +1,7 @@
+namespace DortaVan.PCL.Helpers
+{
+    public class BaseViewModel
+    {
+        public bool IsBusy { get; set; }
+    }
+}
