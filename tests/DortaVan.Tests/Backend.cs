@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+using System.Threading;
+using DortaVan.PCL;
+using DortaVan.PCL.Configuration;
+using DortaVan.PCL.Models.Config;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DortaVan.Tests
+{
+    /// <summary>
+    /// The backend stand-in, started once in this process on a free loopback port, with the
+    /// library's settings pointed at it before the library reads them.
+    /// </summary>
+    public static class Backend
+    {
+        static readonly Lazy<string> url = new Lazy<string>(() =>
+        {
+            var app = DortaVanApiServer.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            app.StartAsync().GetAwaiter().GetResult();
+            var u = app.Urls.First().TrimEnd('/') + "/";
+            Environment.SetEnvironmentVariable("DORTAVAN_API_URL_1", u);
+            Environment.SetEnvironmentVariable("DORTAVAN_API_URL_2", u);
+            Environment.SetEnvironmentVariable("DORTAVAN_GOOGLE_API_URL", u + "maps/api");
+            return u;
+        });
+
+        public static string Url => url.Value;
+
+        static int counter;
+
+        /// <summary>A phone number and e-mail no other test uses.</summary>
+        public static (string phone, string email) NewContact()
+        {
+            var n = Interlocked.Increment(ref counter) + Environment.TickCount % 100000 * 100;
+            return ($"686{n:D7}", $"cliente{n}@correo.mx");
+        }
+
+        /// <summary>Points the library at the stand-in as the app's start does.</summary>
+        public static void UseLibrary()
+        {
+            _ = Url;
+            DortaVanApiConfig.SetUrlAPI(1);
+            DortaVanApplication.Instance.DeviceInformation = new Device { DevicePlatform = "Android", DeviceId = "test", UUID = "test" };
+            DortaVanApplication.Instance.applicationInformation = new AppInfo { AppName = "DortaVan", AppVersion = "1.0" };
+        }
+    }
+}
