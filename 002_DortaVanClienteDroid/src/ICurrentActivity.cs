@@ -3,6 +3,7 @@ using Android.App;
 using Android.OS;
 using Android.Content;
 using DortaVanCliente.Droid;
+using Plugin.CurrentActivity;
 
 public enum ActivityEvent
 {

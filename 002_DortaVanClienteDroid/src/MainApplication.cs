@@ -10,6 +10,7 @@ using DortaVan.PCL.Helpers;
 using DortaVan.PCL.Interfaces;
 using DortaVanCliente.Droid.Util.Conekta;
 using DortaVanCliente.Droid.Util.OpenPay;
+using Plugin.CurrentActivity;
 
 namespace DortaVanCliente.Droid {
     [Application]

@@ -1,10 +1,475 @@
 #pragma warning disable 1591
+[assembly: global::Android.Runtime.ResourceDesignerAttribute("DortaVanCliente.Droid.Resource", IsApplication=true)]
 
 namespace DortaVanCliente.Droid {
 	
 	
 	/// <summary>Recurso de clase de aplicación.</summary>
 	public partial class Resource {
+		
+		public class Color {
+			
+			public const int material_blue_500 = 2131034112;
+			
+			static Color() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Color() {
+			}
+		}
+		
+		public class Dimension {
+			
+			public const int standard_105 = 2131099648;
+			
+			public const int standard_55 = 2131099649;
+			
+			static Dimension() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Dimension() {
+			}
+		}
+		
+		public class Drawable {
+			
+			public const int back = 2131165184;
+			
+			public const int back_arrow_wh = 2131165185;
+			
+			public const int botonRecibo = 2131165186;
+			
+			public const int botonReciboB = 2131165187;
+			
+			public const int ic_alert_error = 2131165188;
+			
+			public const int ic_alert_success = 2131165189;
+			
+			public const int ic_documenttoapproved = 2131165190;
+			
+			public const int ic_documenttonotapproved = 2131165191;
+			
+			public const int ic_flash_off = 2131165192;
+			
+			public const int ic_flash_on = 2131165193;
+			
+			public const int ic_new_star_off = 2131165194;
+			
+			public const int ic_new_star_on = 2131165195;
+			
+			public const int icon_current_location_green = 2131165196;
+			
+			public const int icon_current_location_red = 2131165197;
+			
+			public const int logo = 2131165198;
+			
+			public const int logo_app_180x120 = 2131165199;
+			
+			public const int spinner_dropdown_dortavan = 2131165200;
+			
+			public const int spinner_ubicacion_seleccionada = 2131165201;
+			
+			public const int user_default_avatar = 2131165202;
+			
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable() {
+			}
+		}
+		
+		public class Id {
+			
+			public const int bg_fab_menu = 2131230720;
+			
+			public const int btnAgregarUbicacion = 2131230721;
+			
+			public const int btnCalifNo = 2131230722;
+			
+			public const int btnCalifSi = 2131230723;
+			
+			public const int btnIrEditarContrasena = 2131230724;
+			
+			public const int btnIrEditarPerfil = 2131230725;
+			
+			public const int btnLoginSocialIrLogin = 2131230726;
+			
+			public const int btnLoginSocialIrRegistro = 2131230727;
+			
+			public const int btn_cancel = 2131230728;
+			
+			public const int btn_ok = 2131230729;
+			
+			public const int buscarDriver = 2131230730;
+			
+			public const int buttonCancelar = 2131230731;
+			
+			public const int buttonConfirmarCodigo = 2131230732;
+			
+			public const int buttonContinue = 2131230733;
+			
+			public const int buttonEnviar = 2131230734;
+			
+			public const int buttonEnviarCodigo = 2131230735;
+			
+			public const int buttonFlashScannerConductorSeguridad = 2131230736;
+			
+			public const int buttonGuardarRecibo = 2131230737;
+			
+			public const int buttonIrLogin = 2131230738;
+			
+			public const int buttonOK = 2131230739;
+			
+			public const int buttonReenviarCodigo = 2131230740;
+			
+			public const int checkBoxCalifNo = 2131230741;
+			
+			public const int checkBoxCalifSi = 2131230742;
+			
+			public const int coordinator_layout = 2131230743;
+			
+			public const int edTelefono = 2131230744;
+			
+			public const int editTextCelular = 2131230745;
+			
+			public const int editTextCodigo1 = 2131230746;
+			
+			public const int editTextCodigo2 = 2131230747;
+			
+			public const int editTextCodigo3 = 2131230748;
+			
+			public const int editTextCodigo4 = 2131230749;
+			
+			public const int editTextComentario = 2131230750;
+			
+			public const int editTextCorreo = 2131230751;
+			
+			public const int empty_recycler_view = 2131230752;
+			
+			public const int empty_recyclerview = 2131230753;
+			
+			public const int empty_view = 2131230754;
+			
+			public const int fab_main = 2131230755;
+			
+			public const int fab_qr = 2131230756;
+			
+			public const int fab_user = 2131230757;
+			
+			public const int fl_container = 2131230758;
+			
+			public const int frameProgressBarHolder = 2131230759;
+			
+			public const int frame_loading = 2131230760;
+			
+			public const int frame_row_mis_viajes_container = 2131230761;
+			
+			public const int imageViewCamera = 2131230762;
+			
+			public const int imageViewFotoUsuario = 2131230763;
+			
+			public const int imageViewGallery = 2131230764;
+			
+			public const int imageViewStar1Recibo = 2131230765;
+			
+			public const int imageViewStar2Recibo = 2131230766;
+			
+			public const int imageViewStar3Recibo = 2131230767;
+			
+			public const int imageViewStar4Recibo = 2131230768;
+			
+			public const int imageViewStar5Recibo = 2131230769;
+			
+			public const int imageViewUserRecibo = 2131230770;
+			
+			public const int img_detalle_conductor = 2131230771;
+			
+			public const int imv_agregarConductorPreferido = 2131230772;
+			
+			public const int imv_cerrar = 2131230773;
+			
+			public const int imv_eliminarConductorPreferido = 2131230774;
+			
+			public const int info_text_desc = 2131230775;
+			
+			public const int ivEditarDireccion = 2131230776;
+			
+			public const int ivEliminarDireccion = 2131230777;
+			
+			public const int iv_celular = 2131230778;
+			
+			public const int iv_conductorDocumentoEstatus = 2131230779;
+			
+			public const int iv_documentacion = 2131230780;
+			
+			public const int iv_documentos = 2131230781;
+			
+			public const int iv_irAgregarTarjeta = 2131230782;
+			
+			public const int ivaUsuarioFoto = 2131230783;
+			
+			public const int iva_conductor = 2131230784;
+			
+			public const int iva_foto_conductor = 2131230785;
+			
+			public const int linearLayoutCelular = 2131230786;
+			
+			public const int linearLayoutCodigo = 2131230787;
+			
+			public const int linearLayoutComentarios = 2131230788;
+			
+			public const int linearLayoutConfirmarPassword = 2131230789;
+			
+			public const int linearLayoutTipoQueja = 2131230790;
+			
+			public const int linearlayoutCodigoSeguridad = 2131230791;
+			
+			public const int linearlayoutFormulario = 2131230792;
+			
+			public const int ll_celular = 2131230793;
+			
+			public const int ll_docs = 2131230794;
+			
+			public const int ll_tipo = 2131230795;
+			
+			public const int map_fragment_mis_viajes_det = 2131230796;
+			
+			public const int mis_viajes_detalle_conductor_nombre = 2131230797;
+			
+			public const int mis_viajes_detalle_conductor_telefono = 2131230798;
+			
+			public const int mis_viajes_detalle_fecha_servicio = 2131230799;
+			
+			public const int mis_viajes_detalle_horas_servicio = 2131230800;
+			
+			public const int mis_viajes_detalle_servicio_costo = 2131230801;
+			
+			public const int mis_viajes_detalle_servicio_km_recorridos = 2131230802;
+			
+			public const int mis_viajes_detalle_servicio_tiempo = 2131230803;
+			
+			public const int mis_viajes_detalle_servicio_tiempo_costo = 2131230804;
+			
+			public const int mis_viajes_detalle_servicio_tiempo_excedente = 2131230805;
+			
+			public const int mis_viajes_detalle_servicio_tiempo_excedente_costo = 2131230806;
+			
+			public const int mis_viajes_detalle_ubicacion_destino = 2131230807;
+			
+			public const int mis_viajes_detalle_ubicacion_inicio = 2131230808;
+			
+			public const int mis_viajes_detalle_vehiculo_marca_modelo = 2131230809;
+			
+			public const int mis_viajes_detalle_vehiculo_placas = 2131230810;
+			
+			public const int progressBarHolder = 2131230811;
+			
+			public const int progress_bar_holder = 2131230812;
+			
+			public const int progressbarLayout = 2131230813;
+			
+			public const int recientesListView = 2131230814;
+			
+			public const int recyclerView = 2131230815;
+			
+			public const int recyclerViewConductorPreferido = 2131230816;
+			
+			public const int recyclerViewSelectConductorPreferido = 2131230817;
+			
+			public const int recycler_view = 2131230818;
+			
+			public const int row_mis_viajes_fecha_fin_view = 2131230819;
+			
+			public const int row_mis_viajes_fecha_view = 2131230820;
+			
+			public const int row_mis_viajes_total_tarifa_view = 2131230821;
+			
+			public const int row_mis_viajes_vehiculo_view = 2131230822;
+			
+			public const int scanner = 2131230823;
+			
+			public const int scannerOverlay = 2131230824;
+			
+			public const int sp_conductores_preferido = 2131230825;
+			
+			public const int spinnerCargando = 2131230826;
+			
+			public const int spinnerDireccion = 2131230827;
+			
+			public const int spinnerTipoQueja = 2131230828;
+			
+			public const int textViewAddressFromRecibo = 2131230829;
+			
+			public const int textViewAddressToRecibo = 2131230830;
+			
+			public const int textViewApellidoMaterno = 2131230831;
+			
+			public const int textViewApellidoPaterno = 2131230832;
+			
+			public const int textViewCobroTiempoExcedenteTarifa = 2131230833;
+			
+			public const int textViewCobroTiempoExcedenteValueTarifa = 2131230834;
+			
+			public const int textViewCobroTiempoRealTarifa = 2131230835;
+			
+			public const int textViewCobroTiempoRealValueTarifa = 2131230836;
+			
+			public const int textViewCodigo1 = 2131230837;
+			
+			public const int textViewCodigo2 = 2131230838;
+			
+			public const int textViewCodigo3 = 2131230839;
+			
+			public const int textViewCodigo4 = 2131230840;
+			
+			public const int textViewComentarioLenghtRecibo = 2131230841;
+			
+			public const int textViewConfirmarPassword = 2131230842;
+			
+			public const int textViewEmail = 2131230843;
+			
+			public const int textViewEmail1 = 2131230844;
+			
+			public const int textViewInstruccionCodigoSeguridad = 2131230845;
+			
+			public const int textViewKmValueTarifa = 2131230846;
+			
+			public const int textViewNombre = 2131230847;
+			
+			public const int textViewNombreDriveRecibo = 2131230848;
+			
+			public const int textViewPassword = 2131230849;
+			
+			public const int textViewPassword1 = 2131230850;
+			
+			public const int textViewPhone = 2131230851;
+			
+			public const int textViewRegisterFB = 2131230852;
+			
+			public const int textViewTarifaTotalValue = 2131230853;
+			
+			public const int textViewTermAndConditions = 2131230854;
+			
+			public const int toolbar = 2131230855;
+			
+			public const int tvLoginLocationMessage = 2131230856;
+			
+			public const int tvTitle = 2131230857;
+			
+			public const int tvUbicacionDireccion = 2131230858;
+			
+			public const int tvUbicacionTitulo = 2131230859;
+			
+			public const int tv_celular = 2131230860;
+			
+			public const int tv_conductorDocumentoEstatus = 2131230861;
+			
+			public const int tv_documentacion = 2131230862;
+			
+			public const int tv_documentos = 2131230863;
+			
+			public const int tv_inscripcion = 2131230864;
+			
+			public const int tv_noTarjetas = 2131230865;
+			
+			public const int tv_nombreConductor = 2131230866;
+			
+			public const int tv_numc = 2131230867;
+			
+			public const int tv_telefonoConductor = 2131230868;
+			
+			public const int tv_tiempoLlegada = 2131230869;
+			
+			public const int tv_tipo = 2131230870;
+			
+			public const int tv_tipoFormaPago = 2131230871;
+			
+			public const int tv_tipo_conductor = 2131230872;
+			
+			public const int txtNombreUsuario = 2131230873;
+			
+			public const int txtTelefonoUsuario = 2131230874;
+			
+			public const int txv_tiempo = 2131230875;
+			
+			public const int ubicacionesListView = 2131230876;
+			
+			static Id() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Id() {
+			}
+		}
+		
+		public class Layout {
+			
+			public const int activity_conductor_seguridad = 2131427328;
+			
+			public const int activity_login_social = 2131427329;
+			
+			public const int activity_mis_viajes = 2131427330;
+			
+			public const int activity_mis_viajes_detalle = 2131427331;
+			
+			public const int activity_recover_password = 2131427332;
+			
+			public const int activity_register = 2131427333;
+			
+			public const int activity_terminos_condiciones = 2131427334;
+			
+			public const int buscar_conductor_preferido_item = 2131427335;
+			
+			public const int conductor_documento_item_view = 2131427336;
+			
+			public const int conductor_preferido_agregar = 2131427337;
+			
+			public const int conductor_preferido_item = 2131427338;
+			
+			public const int conductor_preferido_layout = 2131427339;
+			
+			public const int conductor_preferido_lst_dialog = 2131427340;
+			
+			public const int conductor_preferido_select_item_view = 2131427341;
+			
+			public const int configuracion = 2131427342;
+			
+			public const int configuracion_ubicacion = 2131427343;
+			
+			public const int dialog_recibo_tarifa_view = 2131427344;
+			
+			public const int dialog_ubicaciones_view = 2131427345;
+			
+			public const int forma_pago_card_item_view = 2131427346;
+			
+			public const int forma_pago_layout = 2131427347;
+			
+			public const int overlay_scanner_layout = 2131427348;
+			
+			public const int view_row_mis_viajes = 2131427349;
+			
+			static Layout() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Layout() {
+			}
+		}
+		
+		public class Raw {
+			
+			public const int alert = 2131689472;
+			
+			static Raw() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Raw() {
+			}
+		}
 		
 		public class String {
 			
@@ -90,6 +555,8 @@ namespace DortaVanCliente.Droid {
 			
 			public const int button_guardar = 2131820584;
 			
+			public const int cancel = 2131820858;
+			
 			public const int character_counter_content_description = 2131820585;
 			
 			public const int character_counter_overflowed_content_description = 2131820586;
@@ -99,6 +566,10 @@ namespace DortaVanCliente.Droid {
 			public const int chip_text = 2131820588;
 			
 			public const int clear_text_end_icon_content_description = 2131820589;
+			
+			public const int coincide_email = 2131820859;
+			
+			public const int coincide_password = 2131820860;
 			
 			public const int com_facebook_device_auth_instructions = 2131820590;
 			
@@ -183,6 +654,8 @@ namespace DortaVanCliente.Droid {
 			public const int common_signin_button_text_long = 2131820630;
 			
 			public const int conductor_favorito_agregar_entry_telefono = 2131820631;
+			
+			public const int conductor_preferido_qr_view_title = 2131820861;
 			
 			public const int configuracion_button_agregar_ubicacion = 2131820632;
 			
@@ -274,6 +747,8 @@ namespace DortaVanCliente.Droid {
 			
 			public const int forma_pago_textview_title = 2131820676;
 			
+			public const int forma_pago_title = 2131820862;
+			
 			public const int gcm_defaultSenderId = 2131820677;
 			
 			public const int google_api_key = 2131820678;
@@ -289,6 +764,8 @@ namespace DortaVanCliente.Droid {
 			public const int icon_content_description = 2131820683;
 			
 			public const int item_view_role_description = 2131820684;
+			
+			public const int label_scan_denied = 2131820863;
 			
 			public const int login_button_facebook = 2131820685;
 			
@@ -393,6 +870,8 @@ namespace DortaVanCliente.Droid {
 			public const int mapa_textview_conductor_doc_2 = 2131820735;
 			
 			public const int mapa_textview_conductor_doc_3 = 2131820736;
+			
+			public const int maps_google_api_key = 2131820864;
 			
 			public const int material_clock_display_divider = 2131820737;
 			
@@ -586,6 +1065,8 @@ namespace DortaVanCliente.Droid {
 			
 			public const int recycler_label_no_datos = 2131820832;
 			
+			public const int required_field = 2131820865;
+			
 			public const int scanner_conductor_agregar_textview_titulo = 2131820833;
 			
 			public const int scanner_seguridad_textview_consejo = 2131820834;
@@ -610,6 +1091,18 @@ namespace DortaVanCliente.Droid {
 			
 			public const int text_tarjeta = 2131820844;
 			
+			public const int title_activity_mis_viajes = 2131820866;
+			
+			public const int title_activity_mis_viajes_detalle = 2131820867;
+			
+			public const int title_conductores_preferidos = 2131820868;
+			
+			public const int toast_celular_format = 2131820869;
+			
+			public const int toast_correo_format = 2131820870;
+			
+			public const int toast_correo_required = 2131820871;
+			
 			public const int toolbar_title_agregar_forma_pago = 2131820845;
 			
 			public const int toolbar_title_agregar_mi_ubicacion = 2131820846;
@@ -633,6 +1126,16 @@ namespace DortaVanCliente.Droid {
 			public const int ubicacion_entry_direccion = 2131820855;
 			
 			public const int ubicacion_entry_titulo_direccion = 2131820856;
+			
+			public const int valid_email = 2131820872;
+			
+			public const int valid_name = 2131820873;
+			
+			public const int valid_password = 2131820874;
+			
+			public const int valid_phone = 2131820875;
+			
+			public const int validacionMessage = 2131820876;
 			
 			public const int warning_logout_restart = 2131820857;
 			

@@ -9,6 +9,8 @@ namespace DortaVan.PCL.Configuration
         private static string URL_API_MEXICALI = System.Environment.GetEnvironmentVariable("DORTAVAN_API_URL_1") ?? "http://api1.example/";
         private static string URL_API_TIJUANA = System.Environment.GetEnvironmentVariable("DORTAVAN_API_URL_2") ?? "http://api2.example/";
         private static string URL_API_GOOGLE = System.Environment.GetEnvironmentVariable("DORTAVAN_GOOGLE_API_URL") ?? "https://maps.googleapis.com/maps/api";
+        public static string UrlApiGoogle => URL_API_GOOGLE;
+
         public static void SetUrlAPI(int urlApiNumber)
         {
             URL_API_NUMBER = urlApiNumber;

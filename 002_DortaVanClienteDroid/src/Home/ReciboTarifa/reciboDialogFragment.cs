@@ -8,7 +8,6 @@ using Android.Widget;
 using FFImageLoading;
 using FFImageLoading.Transformations;
 using DortaVan.PCL.ViewModels;
-using DortaVanCliente.Droid.Helpers;
 using AndroidX.Fragment.App;
 
 namespace DortaVanCliente.Droid.Home.ReciboTarifa

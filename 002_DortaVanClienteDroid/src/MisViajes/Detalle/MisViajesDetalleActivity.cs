@@ -78,7 +78,7 @@ namespace DortaVanCliente.Droid.MisViajes.Detalle
         /// Placeholders in order: origin latitude, origin longitude, destination latitude,
         /// destination longitude. The key is appended in OnCreate.
         /// </summary>
-        private string strGoogleDirectionUrl = "https://maps.googleapis.com/maps/api/directions/json?origin={0},{1}&destination={2},{3}&key=";
+        private string strGoogleDirectionUrl = DortaVan.PCL.Configuration.DortaVanApiConfig.UrlApiGoogle + "/directions/json?origin={0},{1}&destination={2},{3}&key=";
 
         #endregion
 
