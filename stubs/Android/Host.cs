@@ -725,7 +725,7 @@ namespace Android.Host
                     JsonValueKind.String => p.Value.GetString(),
                     JsonValueKind.True => true,
                     JsonValueKind.False => false,
-                    JsonValueKind.Number => p.Value.TryGetInt32(out var i) ? i : p.Value.GetInt64(),
+                    JsonValueKind.Number => p.Value.TryGetInt32(out var i) ? (object)i : p.Value.GetInt64(),
                     _ => null,
                 };
         }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using DortaVan.PCL;
 using DortaVan.PCL.Configuration;
@@ -18,6 +21,7 @@ namespace DortaVan.Tests
     {
         static readonly Lazy<string> url = new Lazy<string>(() =>
         {
+            Console.SetOut(new SmsRecorder(Console.Out));
             var app = DortaVanApiServer.Build(new[] { "--urls", "http://127.0.0.1:0" });
             app.StartAsync().GetAwaiter().GetResult();
             var u = app.Urls.First().TrimEnd('/') + "/";
@@ -28,6 +32,27 @@ namespace DortaVan.Tests
         });
 
         public static string Url => url.Value;
+
+        static readonly List<string> sms = new List<string>();
+
+        /// <summary>The text of the last SMS the stand-in sent to this phone.</summary>
+        public static string LastSms(string phone)
+        {
+            lock (sms) return sms.LastOrDefault(l => l.StartsWith("SMS " + phone + ": "))?.Substring(phone.Length + 6);
+        }
+
+        /// <summary>Keeps the "SMS phone: text" lines the stand-in writes to its console.</summary>
+        sealed class SmsRecorder : TextWriter
+        {
+            readonly TextWriter inner;
+            public SmsRecorder(TextWriter inner) { this.inner = inner; }
+            public override Encoding Encoding => inner.Encoding;
+            public override void WriteLine(string value)
+            {
+                if (value != null && value.StartsWith("SMS ")) lock (sms) sms.Add(value);
+                inner.WriteLine(value);
+            }
+        }
 
         static int counter;
 

@@ -21,8 +21,11 @@ using Xunit;
 
 namespace DortaVan.Tests
 {
-    public class LibraryJobsTests
+    public class LibraryJobsTests : IDisposable
     {
+        /// <summary>The signed-in client is process-wide; the phone tests boot from a clean one.</summary>
+        public void Dispose() => DortaVanApplication.Destroy();
+
         const string Pass = "clave123";
         static readonly JObject Seed = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
 

@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Android.Host;
+using Android.Widget;
+using TextPhone;
+using Xunit;
+
+namespace DortaVan.Tests
+{
+    /// <summary>
+    /// A fresh phone with the app booted against the backend stand-in; a test drives it with the
+    /// phone's own commands.
+    /// </summary>
+    public abstract class PhoneTest : IDisposable
+    {
+        public const string Mexicali = "gps 32.6245 -115.4523";
+
+        readonly string dataDir = Path.Combine(Path.GetTempPath(), "dortavan-phone-" + Guid.NewGuid().ToString("N"));
+        protected readonly Phone Phone;
+        protected Device Device => Phone.Device;
+
+        protected PhoneTest()
+        {
+            _ = Backend.Url;
+            Phone = new Phone(new Device(dataDir));
+            Phone.Boot(typeof(DortaVanCliente.Droid.MainApplication).Assembly);
+        }
+
+        /// <summary>Runs the commands in order; a command the phone refuses fails the test.</summary>
+        protected string Run(params string[] commands)
+        {
+            var screen = string.Concat(commands.Select(c =>
+            {
+                var printed = Phone.Run(c);
+                Assert.DoesNotContain("\n! ", "\n" + printed);
+                return printed;
+            }));
+            Assert.True(Device.Crashes.Count == 0, string.Join("\n", Device.Crashes));
+            return screen;
+        }
+
+        protected string Top => Device.Top?.GetType().Name;
+
+        protected string Text(string id) => Device.Find<TextView>(id).Text;
+
+        protected string Error(string id) => Device.Find<TextView>(id).Error;
+
+        /// <summary>A tiny PNG file, as a gallery or camera would hand it over.</summary>
+        protected string Picture()
+        {
+            var file = Path.Combine(dataDir, "foto.png");
+            File.WriteAllBytes(file, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
+            return file;
+        }
+
+        /// <summary>Signs up a new client through the register screen; returns the e-mail and password.</summary>
+        protected (string email, string password, string phone) Register(params string[] beforeContinue)
+        {
+            var (phone, email) = Backend.NewContact();
+            Run(Mexicali, "tap btnLoginSocialIrRegistro");
+            Run(beforeContinue);
+            Run("type textViewNombre Ana", "type textViewApellidoPaterno López", "type textViewApellidoMaterno Ruiz",
+                "type textViewPhone " + phone, "type textViewEmail " + email, "type textViewEmail1 " + email,
+                "type textViewPassword secreto1", "type textViewPassword1 secreto1", "tap buttonContinue");
+            var code = Regex.Match(Backend.LastSms(phone), @"\d{4}").Value;
+            Run(code.Select((d, i) => $"type textViewCodigo{i + 1} {d}").Append("tap buttonEnviar").ToArray());
+            return (email, "secreto1", phone);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(dataDir, true); } catch (IOException) { }
+        }
+    }
+}
