@@ -4,6 +4,9 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Android.Host;
 using Android.Widget;
+using DortaVan.PCL;
+using DortaVan.PCL.Models.Auth;
+using DortaVan.PCL.ViewModels;
 using TextPhone;
 using Xunit;
 
@@ -67,6 +70,23 @@ namespace DortaVan.Tests
             var code = Regex.Match(Backend.LastSms(phone), @"\d{4}").Value;
             Run(code.Select((d, i) => $"type textViewCodigo{i + 1} {d}").Append("tap buttonEnviar").ToArray());
             return (email, "secreto1", phone);
+        }
+
+        /// <summary>
+        /// Signs up a new client through the library, as a finished sign-up leaves the app, and
+        /// opens the given screen over the login screen.
+        /// </summary>
+        protected Profile SignedInAt<TActivity>()
+        {
+            var (phone, email) = Backend.NewContact();
+            var profile = new Profile { nombre = "Ana", paterno = "López", materno = "Ruiz", telefono = phone, correo = email, password = "secreto1" };
+            Run(Mexicali);
+            Device.Run(() => { _ = AuthViewModel.Instance.ClienteRegistrarUsuario(profile); });
+            Assert.Equal(email, DortaVanApplication.Instance.Usuario?.correo);
+            Device.Run(() => Device.Top.StartActivity(typeof(TActivity)));
+            Assert.True(Device.Crashes.Count == 0, string.Join("\n", Device.Crashes));
+            Assert.Equal(typeof(TActivity).Name, Top);
+            return profile;
         }
 
         public void Dispose()
