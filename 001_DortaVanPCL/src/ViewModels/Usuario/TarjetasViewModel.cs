@@ -52,27 +52,27 @@ namespace DortaVan.PCL.ViewModels.Usuario
 
         /// <summary>
         /// The device session id comes from the platform's IConektaSessionId. On success the list
-        /// is reloaded before the event is raised.
+        /// is reloaded after the event, so a card list shown again by then is told of the reload.
         /// </summary>
         public async Task AgregarTarjeta(string token, string holderName, string maskedNumber, string brand)
         {
             var sessionId = ServiceLocator.Instance.Resolve<IConektaSessionId>()?.GetDeviceFingerPrint();
             var response = await TarjetaServices.RegistrarTarjetaNueva(token, sessionId, holderName, maskedNumber, brand);
 
+            OnAgregarTarjetaFinished?.Invoke(this, new BaseEventArgs { Success = response.Estatus.IsSuccessful, Message = response.Estatus.Message });
+
             if (response.Estatus.IsSuccessful)
                 await ObtenerTarjetas();
-
-            OnAgregarTarjetaFinished?.Invoke(this, new BaseEventArgs { Success = response.Estatus.IsSuccessful, Message = response.Estatus.Message });
         }
 
         public async Task RemoverTarjeta(string token)
         {
             var response = await TarjetaServices.RemoverTarjeta(token);
 
+            OnRemoverTarjetaFinished?.Invoke(this, new BaseEventArgs { Success = response.Estatus.IsSuccessful, Message = response.Estatus.Message });
+
             if (response.Estatus.IsSuccessful)
                 await ObtenerTarjetas();
-
-            OnRemoverTarjetaFinished?.Invoke(this, new BaseEventArgs { Success = response.Estatus.IsSuccessful, Message = response.Estatus.Message });
         }
     }
 }
