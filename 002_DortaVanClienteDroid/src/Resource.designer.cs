@@ -91,6 +91,14 @@ namespace DortaVanCliente.Droid {
 			
 			public const int btnCalifSi = 2131230723;
 			
+			public const int btnCancelarServicio = 2131231050;
+			
+			public const int btnCancelarSolicitud = 2131231051;
+			
+			public const int btnGuardarTarjeta = 2131231000;
+			
+			public const int btnGuardarUbicacion = 2131231001;
+			
 			public const int btnIrEditarContrasena = 2131230724;
 			
 			public const int btnIrEditarPerfil = 2131230725;
@@ -99,11 +107,31 @@ namespace DortaVanCliente.Droid {
 			
 			public const int btnLoginSocialIrRegistro = 2131230727;
 			
+			public const int btnMenuCerrarSesion = 2131231052;
+			
+			public const int btnMenuConductorPreferido = 2131231053;
+			
+			public const int btnMenuConfiguracion = 2131231054;
+			
+			public const int btnMenuFormasPago = 2131231055;
+			
+			public const int btnMenuMisViajes = 2131231056;
+			
+			public const int btnMenuTerminos = 2131231057;
+			
+			public const int btnMisUbicaciones = 2131231058;
+			
+			public const int btnScanner = 2131231059;
+			
+			public const int btnSolicitar = 2131231060;
+			
 			public const int btn_cancel = 2131230728;
 			
 			public const int btn_ok = 2131230729;
 			
 			public const int buscarDriver = 2131230730;
+			
+			public const int buttonCambiarFoto = 2131230950;
 			
 			public const int buttonCancelar = 2131230731;
 			
@@ -117,11 +145,19 @@ namespace DortaVanCliente.Droid {
 			
 			public const int buttonFlashScannerConductorSeguridad = 2131230736;
 			
+			public const int buttonGuardarContrasena = 2131230951;
+			
+			public const int buttonGuardarPerfil = 2131230952;
+			
 			public const int buttonGuardarRecibo = 2131230737;
 			
 			public const int buttonIrLogin = 2131230738;
 			
+			public const int buttonLogin = 2131230953;
+			
 			public const int buttonOK = 2131230739;
+			
+			public const int buttonOlvideContrasena = 2131230954;
 			
 			public const int buttonReenviarCodigo = 2131230740;
 			
@@ -147,11 +183,49 @@ namespace DortaVanCliente.Droid {
 			
 			public const int editTextCorreo = 2131230751;
 			
+			public const int editTextLoginCorreo = 2131230955;
+			
+			public const int editTextLoginPassword = 2131230956;
+			
+			public const int editTextPasswordActual = 2131230957;
+			
+			public const int editTextPasswordConfirmar = 2131230958;
+			
+			public const int editTextPasswordNueva = 2131230959;
+			
+			public const int editTextPerfilCorreo = 2131230960;
+			
+			public const int editTextPerfilMaterno = 2131230961;
+			
+			public const int editTextPerfilNombre = 2131230962;
+			
+			public const int editTextPerfilPaterno = 2131230963;
+			
+			public const int editTextPerfilTelefono = 2131230964;
+			
 			public const int empty_recycler_view = 2131230752;
 			
 			public const int empty_recyclerview = 2131230753;
 			
 			public const int empty_view = 2131230754;
+			
+			public const int etCodigoPostalTarjeta = 2131231002;
+			
+			public const int etCvvTarjeta = 2131231003;
+			
+			public const int etDireccionDestino = 2131231061;
+			
+			public const int etDireccionInicio = 2131231062;
+			
+			public const int etDireccionUbicacion = 2131231004;
+			
+			public const int etFechaTarjeta = 2131231005;
+			
+			public const int etNombreTarjeta = 2131231006;
+			
+			public const int etNumeroTarjeta = 2131231007;
+			
+			public const int etTituloUbicacion = 2131231008;
 			
 			public const int fab_main = 2131230755;
 			
@@ -229,11 +303,23 @@ namespace DortaVanCliente.Droid {
 			
 			public const int linearlayoutFormulario = 2131230792;
 			
+			public const int llBuscando = 2131231063;
+			
+			public const int llConductor = 2131231064;
+			
+			public const int llEstimacion = 2131231065;
+			
+			public const int llMenu = 2131231066;
+			
+			public const int llSolicitud = 2131231067;
+			
 			public const int ll_celular = 2131230793;
 			
 			public const int ll_docs = 2131230794;
 			
 			public const int ll_tipo = 2131230795;
+			
+			public const int map_fragment_home = 2131231068;
 			
 			public const int map_fragment_mis_viajes_det = 2131230796;
 			
@@ -289,9 +375,13 @@ namespace DortaVanCliente.Droid {
 			
 			public const int row_mis_viajes_vehiculo_view = 2131230822;
 			
+			public const int rvDocumentos = 2131231069;
+			
 			public const int scanner = 2131230823;
 			
 			public const int scannerOverlay = 2131230824;
+			
+			public const int spDestino = 2131231070;
 			
 			public const int sp_conductores_preferido = 2131230825;
 			
@@ -357,11 +447,15 @@ namespace DortaVanCliente.Droid {
 			
 			public const int tvLoginLocationMessage = 2131230856;
 			
+			public const int tvTarifaEstimada = 2131231071;
+			
 			public const int tvTitle = 2131230857;
 			
 			public const int tvUbicacionDireccion = 2131230858;
 			
 			public const int tvUbicacionTitulo = 2131230859;
+			
+			public const int tvVehiculo = 2131231072;
 			
 			public const int tv_celular = 2131230860;
 			
@@ -409,6 +503,10 @@ namespace DortaVanCliente.Droid {
 			
 			public const int activity_conductor_seguridad = 2131427328;
 			
+			public const int activity_home = 2131427390;
+			
+			public const int activity_login_home = 2131427370;
+			
 			public const int activity_login_social = 2131427329;
 			
 			public const int activity_mis_viajes = 2131427330;
@@ -443,11 +541,19 @@ namespace DortaVanCliente.Droid {
 			
 			public const int dialog_ubicaciones_view = 2131427345;
 			
+			public const int forma_pago_agregar = 2131427380;
+			
 			public const int forma_pago_card_item_view = 2131427346;
 			
 			public const int forma_pago_layout = 2131427347;
 			
 			public const int overlay_scanner_layout = 2131427348;
+			
+			public const int perfil_contrasena = 2131427371;
+			
+			public const int perfil_editar = 2131427372;
+			
+			public const int ubicacion_agregar = 2131427381;
 			
 			public const int view_row_mis_viajes = 2131427349;
 			

@@ -116,7 +116,8 @@ namespace Android.Host
 
         internal bool OnUi => P?.Ui.OnThread == true;
         internal void Post(Action a) => P.Ui.Post(_ => a(), null);
-        public bool Busy => !(P?.Ui.Idle ?? true) || HttpWatch.InFlight > 0 || Volatile.Read(ref workers) > 0;
+        /// <summary>Work is queued for the UI or the thread pool (where the app's awaits continue), an HTTP request is out, or a worker runs.</summary>
+        public bool Busy => !(P?.Ui.Idle ?? true) || ThreadPool.PendingWorkItemCount > 0 || HttpWatch.InFlight > 0 || Volatile.Read(ref workers) > 0;
 
         internal void Crash(System.Exception e)
         {
@@ -285,15 +286,14 @@ namespace Android.Host
             Position = (lat, lng);
             List<TaskCompletionSource<(double, double)>> w;
             lock (fixWaiters) { w = fixWaiters.ToList(); fixWaiters.Clear(); }
-            foreach (var t in w) t.TrySetResult((lat, lng));
-            WaitIdle();
+            Run(() => w.ForEach(t => t.TrySetResult((lat, lng))));
         }
 
         readonly List<TaskCompletionSource<(double, double)>> fixWaiters = new List<TaskCompletionSource<(double, double)>>();
 
         internal Task<(double, double)> NextFix()
         {
-            var t = new TaskCompletionSource<(double, double)>(TaskCreationOptions.RunContinuationsAsynchronously);
+            var t = new TaskCompletionSource<(double, double)>();
             lock (fixWaiters) fixWaiters.Add(t);
             return t.Task;
         }

@@ -180,7 +180,7 @@ namespace Xamarin.Essentials
             if (!D.PermissionsGranted) throw new PermissionException("LocationWhenInUse permission was not granted: Denied");
             if (D.Position is { } p) return new Location(p);
             var fix = D.NextFix();
-            var t = await Task.WhenAny(fix, Task.Delay(request?.Timeout ?? TimeSpan.FromSeconds(30), cancelToken)).ConfigureAwait(false);
+            var t = await Task.WhenAny(fix, Task.Delay(request?.Timeout ?? TimeSpan.FromSeconds(30), cancelToken));
             return t == fix ? new Location(fix.Result) : null;
         }
 

@@ -13,6 +13,21 @@ namespace DortaVan.PCL.Models.Google
     public class Route
     {
         public OverviewPolyline overview_polyline { get; set; }
+        public List<Leg> legs { get; set; }
+    }
+
+    public class Leg
+    {
+        public LegValue distance { get; set; }
+        public LegValue duration { get; set; }
+    }
+
+    /// <summary>
+    /// In metres for a distance, in seconds for a duration.
+    /// </summary>
+    public class LegValue
+    {
+        public double value { get; set; }
     }
 
     public class OverviewPolyline
