@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using DiagnosticListener = System.Diagnostics.DiagnosticListener;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using System.IO;
 using System.Linq;
@@ -49,6 +48,7 @@ namespace Android.Host
             DataDir = Path.GetFullPath(dataDir);
             Directory.CreateDirectory(DataDir);
             HttpWatch.Start();
+            Current?.P?.Ui.Quit();
             Current = this;
         }
 
@@ -75,7 +75,6 @@ namespace Android.Host
 
         public void Boot(Assembly app)
         {
-            if (Current != this) Current?.P?.Ui.Quit();
             P?.Ui.Quit();
             Current = this;
             App = app;
@@ -595,32 +594,28 @@ namespace Android.Host
         }
     }
 
-    /// <summary>Counts HTTP requests in flight (HttpClient and WebClient) through the handler's diagnostic events.</summary>
-    internal sealed class HttpWatch : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+    /// <summary>Counts HTTP requests in flight (HttpClient and WebClient), from their start until their reply is read,
+    /// through the runtime's HTTP events.</summary>
+    internal sealed class HttpWatch : System.Diagnostics.Tracing.EventListener
     {
         public static int InFlight;
         static HttpWatch it;
 
         public static void Start()
         {
-            lock (typeof(HttpWatch))
-                if (it == null) DiagnosticListener.AllListeners.Subscribe(it = new HttpWatch());
+            lock (typeof(HttpWatch)) it ??= new HttpWatch();
         }
 
-        public void OnNext(DiagnosticListener l)
+        protected override void OnEventSourceCreated(System.Diagnostics.Tracing.EventSource source)
         {
-            if (l.Name == "HttpHandlerDiagnosticListener")
-                l.Subscribe(this, (n, _, _) => n == "System.Net.Http.Request" || n == "System.Net.Http.Response");
+            if (source.Name == "System.Net.Http") EnableEvents(source, System.Diagnostics.Tracing.EventLevel.Informational);
         }
 
-        public void OnNext(KeyValuePair<string, object> e)
+        protected override void OnEventWritten(System.Diagnostics.Tracing.EventWrittenEventArgs e)
         {
-            if (e.Key == "System.Net.Http.Request") Interlocked.Increment(ref InFlight);
-            else if (e.Key == "System.Net.Http.Response") Interlocked.Decrement(ref InFlight);
+            if (e.EventName == "RequestStart") Interlocked.Increment(ref InFlight);
+            else if (e.EventName == "RequestStop") Interlocked.Decrement(ref InFlight);
         }
-
-        public void OnCompleted() { }
-        public void OnError(System.Exception error) { }
     }
 
     /// <summary>Resets the statics of the app and its own libraries to their values at first boot (a new process).
