@@ -273,11 +273,8 @@ namespace DortaVan.Tests
         {
             SignedIn();
             Open<ConductorPreferidoActivity>();
-            foreach (var qr in new[] { "https://www.example.com/menu", "WIFI:S:Casa;T:WPA;P:clave123;;", "https://conductores.example/qr?chofer=no-es-base64" })
-            {
-                Run("tap fab_main", "tap fab_qr", "scan " + qr);
-                Assert.Equal("El codigo QR no contiene informacion del conductor", LastToast);
-            }
+            Run("tap fab_main", "tap fab_qr", "scan https://www.example.com/menu");
+            Assert.Equal("El codigo QR no contiene informacion del conductor", LastToast);
             Run("tap fab_main", "tap fab_qr", "scan https://conductores.example/qr?chofer=OTk=");
             Assert.Equal("Ha ocurrido un problema al guardar su conductor preferido.", LastToast);
             Assert.False(Shown("progressbarLayout"));

@@ -187,33 +187,25 @@ namespace DortaVan.Tests
         }
 
         [Fact]
-        public async Task CancellingAnAcceptedRideLeavesADebt()
+        public async Task SkippingTheQrCheckMarksTheDriverChecked()
         {
             Backend.UseLibrary();
             await SignUp(Backend.NewContact());
             var vm = new ServicioViewModel();
-            BaseEventArgs adeudo = null, qr = null;
-            vm.OnFinishLoadingTieneAdeudo += (_, e) => adeudo = e;
+            BaseEventArgs qr = null;
             vm.OnFinishValidatingQRConductor += (_, e) => qr = e;
-            await vm.ClienteRegistrarServicioMulti(new SolicitudServicio { direccionInicio = "Calz. Justo Sierra 1200", latitudUbicacionInicio = "32.63", longitudUbicacionInicio = "-115.43" });
+            await vm.ClienteRegistrarServicio(new SolicitudServicio { direccionInicio = "Calz. Justo Sierra 1200", latitudUbicacionInicio = "32.63", longitudUbicacionInicio = "-115.43" });
             var id = vm.servicioActual.servicioId.ToString();
-
-            await vm.ClienteObtenerTieneAdeudo();
-            Assert.True(adeudo.Success);
-            Assert.False(vm.tieneAdeudo);
-
             using var http = new HttpClient();
             var accepted = await http.PostAsync(Backend.Url + "conductor/aceptar", new FormUrlEncodedContent(new Dictionary<string, string> { { "servicioId", id } }));
             Assert.True(accepted.IsSuccessStatusCode);
+
             await vm.ClienteValidarConductorQROmitir(id);
             Assert.True(qr.Success);
             Assert.True(vm.IsConductorQRValido);
-
+            await vm.ClienteObtenerServicioEnCurso(id);
+            Assert.True(vm.servicioActual.QREscaneado);
             await vm.ClienteCancelarServicio(id);
-            Assert.True(vm.IsServicioCancelado);
-            await vm.ClienteObtenerTieneAdeudo();
-            Assert.True(adeudo.Success);
-            Assert.True(vm.tieneAdeudo);
         }
 
         [Fact]

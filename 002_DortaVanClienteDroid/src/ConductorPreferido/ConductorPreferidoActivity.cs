@@ -97,20 +97,20 @@ namespace DortaVanCliente.Droid.ConductorPreferido
                 resultCode == Result.Ok &&
                 !string.IsNullOrEmpty(data.Extras.GetString("contentQR")))
             {
-                string driver = null;
-                // Any other QR (a Wi-Fi or contact code, or no Base64 in "chofer") throws here and
-                // counts as holding no driver. The decoded bytes are read as ASCII.
-                try
-                {
-                    Android.Net.Uri uri = Android.Net.Uri.Parse(data.Extras.GetString("contentQR"));
-                    driver = Encoding.ASCII.GetString(Convert.FromBase64String(uri.GetQueryParameter("chofer") ?? ""));
-                }
-                catch (Exception) { }
+                Android.Net.Uri uri = Android.Net.Uri.Parse(data.Extras.GetString("contentQR"));
+                string driver = uri.GetQueryParameter("chofer");
 
                 if (!string.IsNullOrEmpty(driver))
                 {
                     StartLoading();
-                    ConductorViewModel.Instance.ClienteAgregarConductorPreferido(driver);
+
+                    // Convert.FromBase64String throws FormatException on input that is not valid
+                    // Base64. The decoded bytes are read as ASCII before being sent to the view
+                    // model.
+                    byte[] data_ = Convert.FromBase64String(driver);
+                    string decodedString = Encoding.ASCII.GetString(data_);
+
+                    ConductorViewModel.Instance.ClienteAgregarConductorPreferido(decodedString);
                 }
                 else
                 {
