@@ -54,7 +54,8 @@ namespace Android.Gms.Maps
     public class SupportMapFragment : global::AndroidX.Fragment.App.Fragment
     {
         readonly GoogleMap map = new GoogleMap();
-        public void GetMapAsync(IOnMapReadyCallback callback) => D.Post(() => callback.OnMapReady(map));
+        /// <summary>Nothing is drawn here, so the map is ready at once.</summary>
+        public void GetMapAsync(IOnMapReadyCallback callback) => callback.OnMapReady(map);
         internal override string Summary => "map: " + map;
     }
 

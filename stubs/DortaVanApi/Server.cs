@@ -20,6 +20,8 @@ public static partial class DortaVanApiServer
         var st = new Store(AppContext.BaseDirectory);
         b.Services.AddSingleton(st);
         var app = b.Build();
+        // A remote server's reply never arrives before the app's call returns: a short network delay.
+        app.Use(async (c, next) => { await Task.Delay(10); await next(c); });
         // The library builds "{base}/Catalogos/..." from a base ending in "/", so paths may start with "//".
         app.Use((c, next) =>
         {
