@@ -372,7 +372,6 @@ namespace Android.Content
         T Get<T>(string name, T def) => extras != null && extras.Map.TryGetValue(name, out var v) && v is T t ? t : def;
         public int GetIntExtra(string name, int defaultValue) => Get(name, defaultValue);
         public double GetDoubleExtra(string name, double defaultValue) => Get(name, defaultValue);
-        public bool GetBooleanExtra(string name, bool defaultValue) => Get(name, defaultValue);
         public string GetStringExtra(string name) => Get<string>(name, null);
         public Java.Lang.Object GetParcelableExtra(string name) => Get<Java.Lang.Object>(name, null);
 
@@ -682,7 +681,6 @@ namespace Android.Media
     public class ExifInterface : Java.Lang.Object
     {
         public const string TagOrientation = "Orientation";
-        public const int OrientationNormal = 1;
         public const int OrientationRotate180 = 3;
         public const int OrientationRotate90 = 6;
         public const int OrientationRotate270 = 8;
@@ -695,14 +693,8 @@ namespace Android.Util
 {
     public static class Log
     {
-        static int Write(string level, string tag, string msg)
-        {
-            D?.Add(D.Logcat, level + "/" + tag + ": " + msg);
-            return 0;
-        }
-
-        public static int Verbose(string tag, string msg) => Write("V", tag, msg);
-        public static int Debug(string tag, string msg) => Write("D", tag, msg);
+        public static int Verbose(string tag, string msg) => 0;
+        public static int Debug(string tag, string msg) => 0;
     }
 
     public class DisplayMetrics : Java.Lang.Object { }

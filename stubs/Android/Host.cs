@@ -63,7 +63,6 @@ namespace Android.Host
         public List<Note> Notifications { get; } = new List<Note>();
         public List<Note> Posted { get; } = new List<Note>();
         public List<System.Exception> Crashes { get; } = new List<System.Exception>();
-        public List<string> Logcat { get; } = new List<string>();
         public Assembly App { get; private set; }
         public string PackageName => App?.GetName().Name.ToLowerInvariant();
         internal bool Rationale;
@@ -148,8 +147,6 @@ namespace Android.Host
 
         /// <summary>Runs on the UI thread, then waits until the app is idle.</summary>
         public void Run(Action a) { Call(a); WaitIdle(); }
-
-        public T Run<T>(Func<T> f) { T r = default; Run(() => { r = f(); }); return r; }
 
         /// <summary>Runs on the UI thread without waiting for idle (to read the screen).</summary>
         public void Read(Action a) => Call(a);
