@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Text;
 using System.Threading;
 using DortaVan.PCL;
@@ -52,6 +53,24 @@ namespace DortaVan.Tests
                 if (value != null && value.StartsWith("SMS ")) lock (sms) sms.Add(value);
                 inner.WriteLine(value);
             }
+        }
+
+        /// <summary>Posts a form to the stand-in (its own routes too) and returns the reply body.</summary>
+        public static string Post(string path, params (string key, string value)[] form)
+        {
+            using var http = new HttpClient();
+            var reply = http.PostAsync(Url + path, new FormUrlEncodedContent(form.Select(f => new KeyValuePair<string, string>(f.key, f.value)))).Result;
+            reply.EnsureSuccessStatusCode();
+            return reply.Content.ReadAsStringAsync().Result;
+        }
+
+        /// <summary>An account made on the backend, with password secreto1.</summary>
+        public static (string email, string phone) Account()
+        {
+            var (phone, email) = NewContact();
+            Post("Autentificacion/RegistrarUsuarioCliente3", ("Nombre", "Ana"), ("Paterno", "López"), ("Materno", "Ruiz"),
+                ("Email", email), ("Celular", phone), ("contrasenia", "secreto1"));
+            return (email, phone);
         }
 
         static int counter;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Views;
@@ -23,18 +22,8 @@ namespace DortaVan.Tests
     /// <summary>The screens behind the home screen: settings, my trips, preferred drivers, payment methods.</summary>
     public class ExistingScreensTests : PhoneTest
     {
-        const string Foto = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==";
-
-        /// <summary>A new client (with a photo unless told otherwise), signed up through the library; no screen is opened.</summary>
-        Profile SignedIn(bool photo = true)
-        {
-            var (phone, email) = Backend.NewContact();
-            var p = new Profile { nombre = "Ana", paterno = "López", materno = "Ruiz", telefono = phone, correo = email, password = "secreto1", byteFoto = photo ? Foto : null };
-            Run(Mexicali);
-            Lib(() => AuthViewModel.Instance.ClienteRegistrarUsuario(p));
-            Assert.Equal(email, DortaVanApplication.Instance.Usuario?.correo);
-            return p;
-        }
+        /// <summary>A new client, with a photo unless told otherwise; no screen is opened.</summary>
+        Profile SignedIn(bool photo = true) => SignedUp(photo ? Png : null);
 
         /// <summary>Opens the screen as the home screen's drawer does, after whatever it starts first.</summary>
         void Open<T>(Action first = null)
@@ -77,8 +66,6 @@ namespace DortaVan.Tests
             return rows;
         }
 
-        bool Shown(string id) => Device.Find(id).Visibility == ViewStates.Visible;
-
         string Seen(string id) => Device.Describe(Device.Find(id));
 
         string LastToast => Device.Toasts.LastOrDefault();
@@ -91,10 +78,8 @@ namespace DortaVan.Tests
             var vm = new ServicioViewModel();
             Lib(() => vm.ClienteRegistrarServicio(s));
             var r = vm.servicioActual;
-            using var http = new HttpClient();
             foreach (var step in new[] { "aceptar", "llegar", "iniciar", "terminar" })
-                Assert.Contains("\"success\":true", http.PostAsync(Backend.Url + "conductor/" + step, new FormUrlEncodedContent(new Dictionary<string, string>
-                    { ["servicioId"] = r.servicioId.ToString(), ["kilometros"] = km, ["minutos"] = min })).Result.Content.ReadAsStringAsync().Result);
+                Assert.Contains("\"success\":true", Backend.Post("conductor/" + step, ("servicioId", r.servicioId.ToString()), ("kilometros", km), ("minutos", min)));
             return r;
         }
 
@@ -110,7 +95,7 @@ namespace DortaVan.Tests
             Assert.Equal(new[] { "Casa | Calz. Justo Sierra 1200", "Trabajo | Av. Reforma 550" }, Rows("ubicacionesListView"));
             Assert.Equal("Ana López Ruiz", Text("txtNombreUsuario"));
             Assert.Equal(p.telefono, Text("txtTelefonoUsuario"));
-            Assert.EndsWith("src=base64: (" + Convert.FromBase64String(Foto).Length + " bytes)", Seen("ivaUsuarioFoto"));
+            Assert.EndsWith("src=base64: (" + Convert.FromBase64String(Png).Length + " bytes)", Seen("ivaUsuarioFoto"));
 
             Run("row ubicacionesListView 0 ivEliminarDireccion");
             Assert.Contains("¿Desea eliminar esta dirección?", Device.OpenDialog.ToString());
@@ -136,7 +121,7 @@ namespace DortaVan.Tests
             Child("PerfilEditarActivity", result: Result.Canceled);
             Assert.Equal(toasts, Device.Toasts.Count);
             Run("tap btnIrEditarPerfil");
-            Child("PerfilEditarActivity", () => new AccountViewModel().ClienteActualizarFotoPerfil(DortaVanApplication.Instance.Usuario, Foto));
+            Child("PerfilEditarActivity", () => new AccountViewModel().ClienteActualizarFotoPerfil(DortaVanApplication.Instance.Usuario, Png));
             Assert.Equal("Se ha actualizado el perfil correctamente.", LastToast);
             Assert.Contains("src=base64:", Seen("ivaUsuarioFoto"));
 

@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Text;
 using Android.Views;
 using DortaVan.PCL;
@@ -17,12 +15,7 @@ namespace DortaVan.Tests
     {
         const string Reforma = "Av. Reforma 550, Segunda Sección, 21100 Mexicali, B.C.";
 
-        bool Shown(string id) => Device.Find(id).Visibility == ViewStates.Visible;
-
-        /// <summary>
-        /// Sign-in and Google look-ups finish on the thread pool, which the device's idle wait does
-        /// not see; what follows them is waited for.
-        /// </summary>
+        /// <summary>Waits, up to the device's timeout, for what a sign-in, look-up or push leads to.</summary>
         void Espera(Func<bool> condicion) => Assert.True(Device.WaitFor(condicion));
 
         void Destino()
@@ -33,27 +26,20 @@ namespace DortaVan.Tests
 
         static int Servicio => ServicioViewModel.Instance.servicioActual.servicioId;
 
-        /// <summary>The backend stand-in's own routes; returns its success flag.</summary>
-        static bool Post(string path, Dictionary<string, string> form)
-        {
-            using var http = new HttpClient();
-            var body = http.PostAsync(Backend.Url + path, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-            return (bool)JObject.Parse(body)["success"];
-        }
+        /// <summary>The backend stand-in's reply to a form; returns its success flag.</summary>
+        static bool Post(string path, params (string key, string value)[] form) => (bool)JObject.Parse(Backend.Post(path, form))["success"];
 
         /// <summary>The driver's side moves the ride one step.</summary>
         static bool Conductor(string paso, int servicio) => Post("conductor/" + paso,
-            new Dictionary<string, string> { ["servicioId"] = servicio.ToString(), ["kilometros"] = "6.4", ["minutos"] = "18" });
+            ("servicioId", servicio.ToString()), ("kilometros", "6.4"), ("minutos", "18"));
 
         [Fact]
         public void TheMenuOpensEachScreenAndLogsOut()
         {
             Register();
             Espera(() => Top == "HomeActivity");
-            Assert.True(Post("Conekta/RegistrarTarjetaCK", new Dictionary<string, string>
-            {
-                ["tokenId"] = "tok_a", ["clienteId"] = DortaVanApplication.Instance.IdCliente.ToString(), ["holderName"] = "Ana", ["cardNumber"] = "**** 4242", ["brand"] = "visa"
-            }));
+            Assert.True(Post("Conekta/RegistrarTarjetaCK", ("tokenId", "tok_a"), ("clienteId", DortaVanApplication.Instance.IdCliente.ToString()),
+                ("holderName", "Ana"), ("cardNumber", "**** 4242"), ("brand", "visa")));
             foreach (var (boton, pantalla) in new[] { ("btnMenuMisViajes", "MisViajesActivity"), ("btnMenuFormasPago", "FormaPagoActivity"),
                 ("btnMenuConductorPreferido", "ConductorPreferidoActivity"), ("btnMenuConfiguracion", "ConfiguracionActivity"), ("btnMenuTerminos", "TerminosCondicionesActivity") })
             {

@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -196,9 +194,7 @@ namespace DortaVan.Tests
             vm.OnFinishValidatingQRConductor += (_, e) => qr = e;
             await vm.ClienteRegistrarServicio(new SolicitudServicio { direccionInicio = "Calz. Justo Sierra 1200", latitudUbicacionInicio = "32.63", longitudUbicacionInicio = "-115.43" });
             var id = vm.servicioActual.servicioId.ToString();
-            using var http = new HttpClient();
-            var accepted = await http.PostAsync(Backend.Url + "conductor/aceptar", new FormUrlEncodedContent(new Dictionary<string, string> { { "servicioId", id } }));
-            Assert.True(accepted.IsSuccessStatusCode);
+            Backend.Post("conductor/aceptar", ("servicioId", id));
 
             await vm.ClienteValidarConductorQROmitir(id);
             Assert.True(qr.Success);

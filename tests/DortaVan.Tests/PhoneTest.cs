@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Android.Host;
+using Android.Views;
 using Android.Widget;
 using DortaVan.PCL;
 using DortaVan.PCL.Models.Auth;
@@ -19,6 +21,9 @@ namespace DortaVan.Tests
     public abstract class PhoneTest : IDisposable
     {
         public const string Mexicali = "gps 32.6245 -115.4523";
+
+        /// <summary>A 1×1 PNG, as base64.</summary>
+        protected const string Png = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==";
 
         readonly string dataDir = Path.Combine(Path.GetTempPath(), "dortavan-phone-" + Guid.NewGuid().ToString("N"));
         protected readonly Phone Phone;
@@ -50,11 +55,13 @@ namespace DortaVan.Tests
 
         protected string Error(string id) => Device.Find<TextView>(id).Error;
 
+        protected bool Shown(string id) => Device.Find(id).Visibility == ViewStates.Visible;
+
         /// <summary>A tiny PNG file, as a gallery or camera would hand it over.</summary>
         protected string Picture()
         {
             var file = Path.Combine(dataDir, "foto.png");
-            File.WriteAllBytes(file, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
+            File.WriteAllBytes(file, Convert.FromBase64String(Png));
             return file;
         }
 
@@ -73,16 +80,25 @@ namespace DortaVan.Tests
         }
 
         /// <summary>
-        /// Signs up a new client through the library, as a finished sign-up leaves the app, and
-        /// opens the given screen over the login screen.
+        /// Signs up a new client (with the given base64 photo) through the library on the phone's
+        /// UI thread, as a finished sign-up leaves the app; no screen is opened.
         /// </summary>
-        protected Profile SignedInAt<TActivity>()
+        protected Profile SignedUp(string foto = null)
         {
             var (phone, email) = Backend.NewContact();
-            var profile = new Profile { nombre = "Ana", paterno = "López", materno = "Ruiz", telefono = phone, correo = email, password = "secreto1" };
+            var profile = new Profile { nombre = "Ana", paterno = "López", materno = "Ruiz", telefono = phone, correo = email, password = "secreto1", byteFoto = foto };
             Run(Mexicali);
-            Device.Run(() => { _ = AuthViewModel.Instance.ClienteRegistrarUsuario(profile); });
+            Task signUp = null;
+            Device.Run(() => signUp = AuthViewModel.Instance.ClienteRegistrarUsuario(profile));
+            Assert.True(Device.WaitFor(() => signUp.IsCompleted));
             Assert.Equal(email, DortaVanApplication.Instance.Usuario?.correo);
+            return profile;
+        }
+
+        /// <summary>Signs up a new client through the library and opens the given screen over the login screen.</summary>
+        protected Profile SignedInAt<TActivity>()
+        {
+            var profile = SignedUp();
             Device.Run(() => Device.Top.StartActivity(typeof(TActivity)));
             Assert.True(Device.Crashes.Count == 0, string.Join("\n", Device.Crashes));
             Assert.Equal(typeof(TActivity).Name, Top);

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Text.RegularExpressions;
 using DortaVan.PCL;
 using DortaVan.PCL.Models.Auth;
@@ -14,19 +12,6 @@ namespace DortaVan.Tests
     /// <summary>E-mail login, password recovery from it, profile editing and the password change.</summary>
     public class ProfileScreensTests : PhoneTest
     {
-        static void Post(string path, params (string key, string value)[] form) =>
-            new HttpClient().PostAsync(Backend.Url + path, new FormUrlEncodedContent(form.Select(f => new KeyValuePair<string, string>(f.key, f.value))))
-                .Result.EnsureSuccessStatusCode();
-
-        /// <summary>An account made on the backend, with password secreto1.</summary>
-        static (string email, string phone) Account()
-        {
-            var (phone, email) = Backend.NewContact();
-            Post("Autentificacion/RegistrarUsuarioCliente3", ("Nombre", "Ana"), ("Paterno", "López"), ("Materno", "Ruiz"),
-                ("Email", email), ("Celular", phone), ("contrasenia", "secreto1"));
-            return (email, phone);
-        }
-
         void LogIn(string email, string password) => Run(
             "type editTextLoginCorreo " + email, "type editTextLoginPassword " + password, "tap buttonLogin");
 
@@ -35,7 +20,7 @@ namespace DortaVan.Tests
         [Fact]
         public void LoggingInWithEmailOpensHomeAndTheNextStartSignsIn()
         {
-            var (email, _) = Account();
+            var (email, _) = Backend.Account();
 
             Run(Mexicali, "tap btnLoginSocialIrLogin");
             LogIn(email, "secreto1");
@@ -50,7 +35,7 @@ namespace DortaVan.Tests
         [Fact]
         public void TheLoginFlagsBadFieldsAndShowsAWrongPasswordAndABlockedAccount()
         {
-            var (email, _) = Account();
+            var (email, _) = Backend.Account();
             Run(Mexicali, "tap btnLoginSocialIrLogin", "tap buttonLogin");
             Assert.Equal("Campo obligatorio.", Error("editTextLoginCorreo"));
             Assert.Equal("Campo obligatorio.", Error("editTextLoginPassword"));
@@ -62,7 +47,7 @@ namespace DortaVan.Tests
             Run("type editTextLoginCorreo " + email, "type editTextLoginPassword secreto2", "tap buttonLogin");
             Assert.Contains("Usuario o contraseña incorrectos.", Dialog);
 
-            Post("admin/bloquear", ("correo", email));
+            Backend.Post("admin/bloquear", ("correo", email));
             Run("dialog ok", "type editTextLoginPassword secreto1", "tap buttonLogin");
             Assert.Contains("El usuario está bloqueado", Dialog);
             Assert.Equal("LoginHomeActivity", Top);
@@ -71,7 +56,7 @@ namespace DortaVan.Tests
         [Fact]
         public void APasswordRecoveredBySmsLogsIn()
         {
-            var (email, phone) = Account();
+            var (email, phone) = Backend.Account();
             Run(Mexicali, "tap btnLoginSocialIrLogin", "tap buttonOlvideContrasena", "type editTextCelular " + phone, "tap buttonEnviarCodigo");
             var code = Regex.Match(Backend.LastSms(phone), @"\d{4}").Value;
             Run(code.Select((d, i) => $"type editTextCodigo{i + 1} {d}").Append("tap buttonConfirmarCodigo").ToArray());
@@ -106,7 +91,7 @@ namespace DortaVan.Tests
         [Fact]
         public void TheProfileFormFlagsBadFieldsAndShowsTheServerRefusal()
         {
-            var (otherEmail, _) = Account();
+            var (otherEmail, _) = Backend.Account();
             var perfil = SignedInAt<PerfilEditarActivity>();
             Run("type editTextPerfilNombre", "type editTextPerfilTelefono 12345", "tap buttonGuardarPerfil");
             Assert.Equal("Campo obligatorio.", Error("editTextPerfilNombre"));
@@ -122,7 +107,7 @@ namespace DortaVan.Tests
         [Fact]
         public void TheChangedPasswordSignsInAfterARestart()
         {
-            var (email, _) = Account();
+            var (email, _) = Backend.Account();
             Run(Mexicali, "tap btnLoginSocialIrLogin");
             LogIn(email, "secreto1");
             Device.Run(() => Device.Top.StartActivity(typeof(PerfilContrasenaActivity)));

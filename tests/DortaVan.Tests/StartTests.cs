@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using DortaVan.PCL;
 using DortaVan.PCL.Configuration;
 using DortaVanCliente.Droid;
@@ -56,19 +54,16 @@ namespace DortaVan.Tests
         public void TheRegisterFormFlagsEmptyFieldsATakenEmailAndAWrongCode()
         {
             var (phone, email) = Backend.NewContact();
-            var (otherPhone, taken) = Backend.NewContact();
-            using (var http = new HttpClient())
-                http.PostAsync(Backend.Url + "Autentificacion/RegistrarUsuarioCliente3", new FormUrlEncodedContent(new Dictionary<string, string>
-                    { ["Nombre"] = "Eva", ["Celular"] = otherPhone, ["Email"] = taken, ["contrasenia"] = "secreto1" })).Wait();
+            var (taken, _) = Backend.Account();
             Run(Mexicali, "tap btnLoginSocialIrRegistro", "type textViewNombre Ana", "tap buttonContinue");
             Assert.Equal("Campo obligatorio.", Error("textViewApellidoPaterno"));
-            Assert.True(Device.Find("linearlayoutFormulario").Visibility == Android.Views.ViewStates.Visible);
+            Assert.True(Shown("linearlayoutFormulario"));
 
             Run("type textViewApellidoPaterno López", "type textViewApellidoMaterno Ruiz", "type textViewPhone " + phone,
                 "type textViewEmail " + taken, "type textViewEmail1 " + taken, "type textViewPassword secreto1",
                 "type textViewPassword1 secreto1", "tap buttonContinue");
             Assert.Equal("El correo ya está registrado.", Device.Toasts.Last());
-            Assert.True(Device.Find("linearlayoutFormulario").Visibility == Android.Views.ViewStates.Visible);
+            Assert.True(Shown("linearlayoutFormulario"));
 
             Run("type textViewEmail " + email, "type textViewEmail1 " + email, "tap buttonContinue");
             var wrong = (int.Parse(Backend.LastSms(phone).Where(char.IsDigit).Aggregate("", (s, c) => s + c)) % 9000 + 1001).ToString();
