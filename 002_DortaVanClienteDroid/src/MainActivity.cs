@@ -312,9 +312,7 @@ namespace DortaVanCliente.Droid
                 if (e.Usuario.Estatus)
                 {
                     Intent i = new Intent(this, typeof(HomeActivity));
-                    // ClearTask takes effect only together with NewTask; this intent sets
-                    // ClearTask alone.
-                    i.AddFlags(ActivityFlags.ClearTask);
+                    i.AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask);
                     StartActivity(i);
                 }
                 else

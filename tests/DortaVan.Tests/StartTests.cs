@@ -97,7 +97,8 @@ namespace DortaVan.Tests
         [Fact]
         public void APushInTheBackgroundNotifiesAndItsTapBringsTheExtras()
         {
-            Run(Mexicali, "back", "push LlegoChofer,false,true");
+            Register();
+            Run("up", "tap btnMenuTerminos", "push LlegoChofer,false,true");
             Assert.Equal("Tu conductor ha llegado", Device.Notifications.Single().Text);
 
             Run("notification");
@@ -106,6 +107,9 @@ namespace DortaVan.Tests
             Assert.True(MainActivity.isCancelacion);
             Assert.False(MainActivity.isServicioQUEUE);
             Assert.Empty(Device.Notifications);
+            Assert.Equal("HomeActivity", Top);
+            Run("back");
+            Assert.Null(Top);
         }
     }
 }
