@@ -615,9 +615,10 @@ namespace Android.Locations
         public double Longitude { get; }
     }
 
-    /// <summary>Answers with the nearest entries of places.json (next to this assembly).</summary>
+    /// <summary>Answers with the nearest entries of places.json (next to this assembly) within a city's reach, else none.</summary>
     public class Geocoder : Java.Lang.Object
     {
+        const double ReachKm = 30;
         static List<Address> places;
 
         public Geocoder(Context context, Java.Util.Locale locale) { }
@@ -625,8 +626,8 @@ namespace Android.Locations
         public IList<Address> GetFromLocation(double latitude, double longitude, int maxResults)
         {
             places ??= Load();
-            return places.OrderBy(a => Math.Pow(a.Latitude - latitude, 2) + Math.Pow((a.Longitude - longitude) * Math.Cos(latitude * Math.PI / 180), 2))
-                .Take(maxResults).ToList();
+            double Km(Address a) => 111.32 * Math.Sqrt(Math.Pow(a.Latitude - latitude, 2) + Math.Pow((a.Longitude - longitude) * Math.Cos(latitude * Math.PI / 180), 2));
+            return places.Where(a => Km(a) <= ReachKm).OrderBy(Km).Take(maxResults).ToList();
         }
 
         static List<Address> Load()

@@ -22,6 +22,11 @@ namespace DortaVan.Tests
             Assert.Equal("TIJUANA", Text("tvLoginLocationMessage"));
             Assert.Equal(2, DortaVanApiConfig.URL_API_NUMBER);
 
+            Run("gps 19.4326 -99.1332", "restart");
+            Assert.Equal("No pudimos obtener tu ubicación actual, favor de intentar usar la aplicación más tarde.", Text("tvLoginLocationMessage"));
+            Assert.False(Device.Find("btnLoginSocialIrLogin").Enabled);
+            Assert.False(Device.Find("btnLoginSocialIrRegistro").Enabled);
+
             Run("gps 31.8633 -116.622", "restart");
             Assert.Equal("DortaVan actualmente no funciona en tu ciudad. (ENSENADA)", Text("tvLoginLocationMessage"));
             Assert.False(Device.Find("btnLoginSocialIrLogin").Enabled);
