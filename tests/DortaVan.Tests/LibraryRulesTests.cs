@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Threading.Tasks;
 using DortaVan.PCL.Helpers;
 using DortaVan.PCL.Models.Auth;
+using DortaVan.PCL.Models.Ubicaciones;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -77,6 +78,13 @@ namespace DortaVan.Tests
             Assert.Equal("Correo registrado", refused.Estatus.Message);
 
             Assert.False(new BaseModel { Success = true, ResponseCode = ResponseTypes.CodigoNoConexion }.IsSuccessful);
+        }
+
+        [Fact]
+        public void SavedPlacesKeepTheirTextName()
+        {
+            var places = JsonConvert.DeserializeObject<MisUbicacionesContainer>("{\"ListaClasificacionUbicacion\":[{\"UbicacionDescr\":\"Casa\",\"Latitud\":32.6}]}");
+            Assert.Equal("Casa", Assert.Single(places.ListaMisUbicaciones).UbicacionDescr);
         }
     }
 }

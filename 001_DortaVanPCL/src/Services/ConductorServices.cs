@@ -92,14 +92,13 @@ namespace DortaVan.PCL.Services
         {
             try
             {
-                // double.ToString() uses the current culture. Under a comma-decimal culture, 19.43
-                // is sent as "19,43", so the server receives whatever format the device culture
-                // produces.
+                // The coordinates go out in the invariant culture, so 19.43 is sent as "19.43"
+                // whatever the device culture.
                 Dictionary<string, string> cPairCollection = new Dictionary<string, string>()
                 {
                     { "clienteID", DortaVanApplication.Instance.IdCliente.ToString()},
-                    { "latitudInicio", latitudInicio.ToString()},
-                    { "longitudInicio", longitudInicio.ToString()}
+                    { "latitudInicio", latitudInicio.ToString(System.Globalization.CultureInfo.InvariantCulture)},
+                    { "longitudInicio", longitudInicio.ToString(System.Globalization.CultureInfo.InvariantCulture)}
                 };
 
                 RestApiClient cApiClient = new RestApiClient(cApiKey);

@@ -36,9 +36,14 @@ namespace DortaVan.PCL.Services
 
 				var apiClient = new RestApiClient("API_KEY_PLACEHOLDER");
 				var apiResult = await apiClient.Post(DortaVanApiConfig.clienteCheckVersionCliente2Path, parameters, false);
-				// Unlike the other calls, a null deserialization result is returned as is, so
-				// callers must handle a null container.
+				// An empty body yields null, which is sent through the catch as a no-connection
+				// status, as the other calls do.
 				var response = JsonConvert.DeserializeObject<VersionAppContainer>(apiResult);
+				if (response == null)
+				{
+					throw new WebException("Null response");
+				}
+
 				return response;
 			}
 			catch (Exception ex)

@@ -138,6 +138,8 @@ namespace DortaVan.PCL.ViewModels
                         Password = newUser.password,
                         Usuario = loginResponse.Resultados,
                     });
+
+                    return true;
                 }
                 else
                 {

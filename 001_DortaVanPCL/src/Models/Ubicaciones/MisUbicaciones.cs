@@ -28,7 +28,7 @@ namespace DortaVan.PCL.Models.Ubicaciones
 		/// </summary>
 		/// <value>The ubicacion descr.</value>
 		[JsonProperty("UbicacionDescr")]
-		public int UbicacionDescr { get; set; }
+		public string UbicacionDescr { get; set; }
 
 		/// <summary>
 		/// Latitud
