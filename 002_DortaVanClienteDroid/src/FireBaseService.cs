@@ -71,10 +71,14 @@ namespace DortaVanCliente.Droid
 
         // The body is comma-separated. The first field is the notification id and later fields are
         // flags. For example, "LlegoChofer,false,true" gives id "LlegoChofer", isServicioQUEUE
-        // false and isCancelacion true, and leaves isCancelacionChofer unset.
+        // false and isCancelacion true, and leaves isCancelacionChofer unset. A message rebuilt
+        // from the intent's extras by HandleIntent carries the body as the "gcm.notification.body"
+        // data entry; a message with no body at all is ignored.
         public override void OnMessageReceived(RemoteMessage message)
         {
-            var body = message.GetNotification().Body;
+            var body = message.GetNotification()?.Body;
+            if (body == null && !message.Data.TryGetValue("gcm.notification.body", out body))
+                return;
             ISharedPreferences sh = Android.App.Application.Context.GetSharedPreferences("com.dortavan.cliente.APP_PREFERENCES", FileCreationMode.Private);
             var editor = sh.Edit();
             editor.PutString("fb_m", body);

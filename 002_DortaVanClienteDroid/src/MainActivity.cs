@@ -109,14 +109,17 @@ namespace DortaVanCliente.Droid
                 if (DortaVanApplication.Instance.UltimaUbicacionConocida != null)
                     ValidarCiudadDiponible();
 
+                // When ValidarCiudadDiponible has opened the login screen it has also cleared the
+                // saved login method, so there is no sign-in to run.
+                if (PreferencesHelper.GetSavedLoginMethod() == AuthMethods.NotLogged)
+                    return;
+
                 // ValidarCiudadDiponible may have just rewritten the saved URL number, so it is
                 // read again here rather than reused from before the check.
                 var savedUrlNumber = PreferencesHelper.GetSavedUrlNumber();
                 if (savedUrlNumber > 0)
                 {
                     DortaVanApiConfig.SetUrlAPI(savedUrlNumber);
-                    // This runs even when ValidarCiudadDiponible has already opened the login
-                    // screen, because that method does not stop OnCreate.
                     LoginWithSavedCredentials(savedLogin);
                 }
                 else

@@ -159,6 +159,8 @@ namespace DortaVanCliente.Droid {
 			
 			public const int buttonOlvideContrasena = 2131230954;
 			
+			public const int buttonRecuperarContrasena = 2131231073;
+			
 			public const int buttonReenviarCodigo = 2131230740;
 			
 			public const int checkBoxCalifNo = 2131230741;

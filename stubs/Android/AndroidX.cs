@@ -153,6 +153,7 @@ namespace AndroidX.Fragment.App
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
         public virtual void OnResume() { }
         public virtual void OnPause() { }
+        public virtual void OnDestroyView() { }
 
         internal virtual string Summary => GetType().Name;
 
@@ -182,6 +183,7 @@ namespace AndroidX.Fragment.App
             var a = Activity;
             if (a == null || !a.Windows.Remove(this)) return;
             if (a.Resumed) OnPause();
+            OnDestroyView();
         }
     }
 

@@ -50,6 +50,8 @@ public static partial class DortaVanApiServer
                 return No("Faltan datos: nombre, correo, celular y contraseña son obligatorios.", false);
             if (s.PorCorreo(correo) != null) return No("El correo ya está registrado.", false);
             if (s.PorTel(tel) != null) return No("El celular ya está registrado.", false);
+            if (!s.Codes.TryGetValue(tel, out var code) || code != f.I("codigo")) return No("El código de seguridad no es correcto.", false);
+            s.Codes.Remove(tel);
             var c = Alta(f["Nombre"], f["Paterno"], f["Materno"], correo, tel, f["contrasenia"], f["sFoto"]);
             return Ok($"Bienvenido, {c.Nombre}; tu cuenta fue creada.", true);
         });

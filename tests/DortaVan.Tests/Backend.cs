@@ -68,7 +68,8 @@ namespace DortaVan.Tests
         public static (string email, string phone) Account()
         {
             var (phone, email) = NewContact();
-            Post("Autentificacion/RegistrarUsuarioCliente3", ("Nombre", "Ana"), ("Paterno", "López"), ("Materno", "Ruiz"),
+            var code = System.Text.Json.JsonDocument.Parse(Post("Autentificacion/ObtenerClienteCodigoSeguridad", ("telefono", phone), ("correo", email))).RootElement.GetProperty("Datos");
+            Post("Autentificacion/RegistrarUsuarioCliente3", ("codigo", code.ToString()), ("Nombre", "Ana"), ("Paterno", "López"), ("Materno", "Ruiz"),
                 ("Email", email), ("Celular", phone), ("contrasenia", "secreto1"));
             return (email, phone);
         }

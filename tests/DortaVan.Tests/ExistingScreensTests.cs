@@ -1,12 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Threading.Tasks;
 using Android.App;
+using Android.Content;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using DortaVan.PCL;
+using DortaVan.PCL.Configuration;
 using DortaVan.PCL.Models.Auth;
 using DortaVan.PCL.Models.Servicios;
 using DortaVan.PCL.ViewModels;
@@ -15,6 +20,8 @@ using DortaVanCliente.Droid.Configuracion;
 using DortaVanCliente.Droid.ConductorPreferido;
 using DortaVanCliente.Droid.FormaPago;
 using DortaVanCliente.Droid.MisViajes;
+using DortaVanCliente.Droid.MisViajes.Detalle;
+using DortaVanCliente.Droid.Soporte;
 using Xunit;
 
 namespace DortaVan.Tests
@@ -70,6 +77,18 @@ namespace DortaVan.Tests
 
         string LastToast => Device.Toasts.LastOrDefault();
 
+        /// <summary>Runs the steps with the library pointed at a port that refuses connections.</summary>
+        void Offline(Action steps)
+        {
+            var url = typeof(DortaVanApiConfig).GetField("URL_API", BindingFlags.NonPublic | BindingFlags.Static);
+            var old = url.GetValue(null);
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            url.SetValue(null, $"http://127.0.0.1:{((IPEndPoint)port.LocalEndpoint).Port}/");
+            port.Stop();
+            try { steps(); } finally { url.SetValue(null, old); }
+        }
+
         /// <summary>A ride asked for through the library and driven to its end through the driver's routes.</summary>
         ServicioActual Ride(string km, string min, bool withEnd = true)
         {
@@ -107,6 +126,75 @@ namespace DortaVan.Tests
             Assert.False(Shown("spinnerCargando"));
             Lib(() => vm.ClienteObtenerListaDirecciones());
             Assert.Equal("Trabajo", Assert.Single(vm.clienteDirecciones).Titulo);
+        }
+
+        [Fact]
+        public void AFailedLoadOrDeleteStopsTheSpinner()
+        {
+            SignedIn();
+            Lib(() => new UbicacionViewModel().ClienteGuardarDirecciones("Casa", "Calz. Justo Sierra 1200", "32.63", "-115.43"));
+            Offline(() => Open<ConfiguracionActivity>());
+            Assert.False(Shown("spinnerCargando"));
+
+            Run("back");
+            Open<ConfiguracionActivity>();
+            Offline(() => Run("row ubicacionesListView 0 ivEliminarDireccion", "dialog ok"));
+            Assert.False(Shown("spinnerCargando"));
+            Assert.Single(Rows("ubicacionesListView"));
+
+            Run("back");
+            Offline(() => Open<MisViajesDetalleActivity>());
+            Assert.StartsWith("Hubo un problema al conectarse", LastToast);
+            Assert.False(Shown("frameProgressBarHolder"));
+        }
+
+        [Fact]
+        public void ScreensCoveredWhileTheyLoadShowTheirDataOnReturn()
+        {
+            SignedIn();
+            var ride = Ride("6.4", "18");
+            void Covered(Type screen)
+            {
+                Ui(() =>
+                {
+                    var intent = new Intent(Device.Top, screen);
+                    intent.PutExtra(MisViajesDetalleActivity.ExtraIntentServicioId, ride.servicioId);
+                    Device.Top.StartActivity(intent);
+                    Device.Top.StartActivity(typeof(TerminosCondicionesActivity));
+                });
+                Run("back");
+                Assert.Equal(screen.Name, Top);
+            }
+
+            Covered(typeof(MisViajesActivity));
+            Assert.Single(Rows("recycler_view"));
+            Assert.False(Shown("frameProgressBarHolder"));
+
+            Covered(typeof(MisViajesDetalleActivity));
+            Assert.Equal(ride.conductorNombre, Text("mis_viajes_detalle_conductor_nombre"));
+            Assert.False(Shown("frameProgressBarHolder"));
+
+            Covered(typeof(TerminosCondicionesActivity));
+            Assert.StartsWith("Términos y condiciones", Text("info_text_desc"));
+            Assert.False(Shown("frameProgressBarHolder"));
+        }
+
+        [Fact]
+        public void ClosedScreensLetGoOfTheSharedLists()
+        {
+            SignedIn();
+            Open<FormaPagoActivity>();
+            Run("back");
+            Open<MisViajesActivity>();
+            Run("back");
+            Open<ConductorPreferidoActivity>();
+            Run("back");
+            Open<ConfiguracionActivity>();
+            Run("back");
+
+            foreach (object list in new object[] { TarjetasViewModel.Instance.Tarjetas, ServicioViewModel.Instance.historialServicio,
+                ConductorViewModel.Instance.conductorPreferido, UbicacionViewModel.Instance.clienteDirecciones })
+                Assert.Null(list.GetType().GetField("CollectionChanged", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list));
         }
 
         [Fact]
@@ -260,6 +348,11 @@ namespace DortaVan.Tests
             Open<ConductorPreferidoActivity>();
             Run("tap fab_main", "tap fab_qr", "scan https://www.example.com/menu");
             Assert.Equal("El codigo QR no contiene informacion del conductor", LastToast);
+            var toasts = Device.Toasts.Count;
+            Run("tap fab_main", "tap fab_qr", "scan https://conductores.example/qr?chofer=Mg");
+            Assert.Equal(toasts + 1, Device.Toasts.Count);
+            Assert.Equal("El codigo QR no contiene informacion del conductor", LastToast);
+            Assert.False(Shown("progressbarLayout"));
             Run("tap fab_main", "tap fab_qr", "scan https://conductores.example/qr?chofer=OTk=");
             Assert.Equal("Ha ocurrido un problema al guardar su conductor preferido.", LastToast);
             Assert.False(Shown("progressbarLayout"));

@@ -33,10 +33,14 @@ namespace DortaVan.Tests
             public void SetFingerprint(string fingerprint) { }
         }
 
-        /// <summary>Registers (and so signs in) a client with the given contact.</summary>
-        static async Task SignUp((string phone, string email) c)
+        static Profile NewProfile((string phone, string email) c) => new Profile { nombre = "Ana", paterno = "Ruiz", materno = "", telefono = c.phone, correo = c.email, password = Pass };
+
+        /// <summary>Registers (and so signs in) a client with the given contact, with the security code sent to its phone.</summary>
+        static async Task SignUp((string phone, string email) c, AuthViewModel auth = null)
         {
-            await new AuthViewModel().ClienteRegistrarUsuario(new Profile { nombre = "Ana", paterno = "Ruiz", materno = "", telefono = c.phone, correo = c.email, password = Pass });
+            auth ??= new AuthViewModel();
+            await auth.ClienteObtenerCodigoSeguridadRegistro(c.phone, c.email);
+            Assert.True(await auth.ClienteRegistrarUsuario(NewProfile(c), auth.codigoSeguridad.ToString()));
             Assert.Equal(c.email, DortaVanApplication.Instance.Usuario?.correo);
         }
 
@@ -98,13 +102,18 @@ namespace DortaVan.Tests
             Backend.UseLibrary();
             var c = Backend.NewContact();
             var auth = new AuthViewModel();
-            BaseEventArgs validar = null;
+            BaseEventArgs validar = null, registro = null;
             LoginEventArgs login = null;
             auth.OnValidarCodigoSeguridadFinished += (_, e) => validar = e;
-            auth.OnIniciarSesionFinished += (_, e) => login = e;
+            auth.OnRegistrarClienteFinished += (_, e) => registro = e;
             await auth.ClienteObtenerCodigoSeguridadRegistro(c.phone, c.email);
-            await SignUp(c);
+            Assert.False(await auth.ClienteRegistrarUsuario(NewProfile(c), (auth.codigoSeguridad % 9000 + 1001).ToString()));
+            Assert.False(registro.Success);
+            Assert.Equal("El código de seguridad no es correcto.", registro.Message);
+
+            await SignUp(c, auth);
             DortaVanApplication.Instance.Usuario = null;
+            auth.OnIniciarSesionFinished += (_, e) => login = e;
 
             await auth.ClienteValidarCodigoSeguridad(c.email, "0", Pass, AuthMethods.Email);
             Assert.False(validar.Success);

@@ -88,8 +88,13 @@ namespace DortaVan.Tests
             var (phone, email) = Backend.NewContact();
             var profile = new Profile { nombre = "Ana", paterno = "López", materno = "Ruiz", telefono = phone, correo = email, password = "secreto1", byteFoto = foto };
             Run(Mexicali);
+            async Task SignUp()
+            {
+                await AuthViewModel.Instance.ClienteObtenerCodigoSeguridadRegistro(phone, email);
+                await AuthViewModel.Instance.ClienteRegistrarUsuario(profile, AuthViewModel.Instance.codigoSeguridad.ToString());
+            }
             Task signUp = null;
-            Device.Run(() => signUp = AuthViewModel.Instance.ClienteRegistrarUsuario(profile));
+            Device.Run(() => signUp = SignUp());
             Assert.True(Device.WaitFor(() => signUp.IsCompleted));
             Assert.Equal(email, DortaVanApplication.Instance.Usuario?.correo);
             return profile;

@@ -71,6 +71,20 @@ namespace DortaVan.Tests
         }
 
         [Fact]
+        public void APasswordRecoveredByEmailLogsIn()
+        {
+            var (email, phone) = Backend.Account();
+            Run(Mexicali, "tap btnLoginSocialIrLogin", "tap buttonOlvideContrasena", "type editTextCorreo " + email, "tap buttonRecuperarContrasena");
+
+            Assert.Equal("LoginHomeActivity", Top);
+            var temporal = Regex.Match(Backend.LastSms(phone), @"\d{6}").Value;
+            Assert.Contains(temporal, Dialog);
+            Run("dialog ok");
+            LogIn(email, temporal);
+            Assert.Equal("HomeActivity", Top);
+        }
+
+        [Fact]
         public void TheEditedNameAndPhotoShowInSettingsAndAreKeptByTheServer()
         {
             var perfil = SignedInAt<ConfiguracionActivity>();

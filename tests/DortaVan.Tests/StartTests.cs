@@ -97,6 +97,11 @@ namespace DortaVan.Tests
 
             Assert.Equal("HomeActivity", Top);
             Assert.Equal(email, DortaVanApplication.Instance.Usuario.correo);
+
+            Run("gps 32.5253 -117.0194", "restart");
+            Assert.Contains("Has cambiado de ciudad, necesitas volver a iniciar sesión.", Device.Toasts);
+            Assert.Equal("LoginSocialActivity", Top);
+            Assert.Null(DortaVanApplication.Instance.Usuario);
         }
 
         [Fact]
@@ -115,6 +120,12 @@ namespace DortaVan.Tests
             Assert.Equal("HomeActivity", Top);
             Run("back");
             Assert.Null(Top);
+
+            var data = new Android.Content.Intent("com.google.firebase.MESSAGING_EVENT");
+            data.PutExtra("servicioId", "7");
+            Device.Run(() => { var service = new FirebaseService(); service.OnCreate(); service.HandleIntent(data); });
+            Assert.Empty(Device.Crashes);
+            Assert.Empty(Device.Notifications);
         }
     }
 }

@@ -148,12 +148,12 @@ namespace DortaVan.PCL.Services
         /// <summary>
         /// Service Registrar App Cliente
         /// </summary>
-        internal static async Task<BaseContainer<RegistroContainer>> ClienteLlamarRegistrar(Profile profile)
+        internal static async Task<BaseContainer<RegistroContainer>> ClienteLlamarRegistrar(Profile profile, string codigo)
         {
             try
             {
-                // codigo is always sent as an empty string, and the photo goes as the string held
-                // in profile.byteFoto.
+                // codigo carries the security code the user typed, so the server checks that the
+                // phone is theirs; the photo goes as the string held in profile.byteFoto.
                 var postObject = new Dictionary<string, string>
                 {
                     {"Nombre", profile.nombre},
@@ -163,7 +163,7 @@ namespace DortaVan.PCL.Services
                     {"EmpresaId", DortaVanApplication.Instance.IdEmpresaCliente.ToString()},
                     {"Email", profile.correo},
                     {"contrasenia", profile.password},
-                    {"codigo", ""},
+                    {"codigo", codigo},
                     {"sFoto", profile.byteFoto}
                 };
 

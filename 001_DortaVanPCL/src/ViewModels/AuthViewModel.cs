@@ -117,9 +117,9 @@ namespace DortaVan.PCL.ViewModels
             }
         }
 
-        public async Task<bool> ClienteRegistrarUsuario(Profile newUser, bool? alternate = null)
+        public async Task<bool> ClienteRegistrarUsuario(Profile newUser, string codigo, bool? alternate = null)
         {
-            BaseContainer<RegistroContainer> response = await LoginServices.ClienteLlamarRegistrar(newUser);
+            BaseContainer<RegistroContainer> response = await LoginServices.ClienteLlamarRegistrar(newUser, codigo);
 
             if (response.Data.ApiSuccess == true)
             {

@@ -59,6 +59,12 @@ namespace DortaVanCliente.Droid.ConductorPreferido
             ConductorViewModel.Instance.OnFinishDeletingConductoresPreferidos -= Instance_OnFinishDeletingConductoresPreferidos;
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            _adapter.Release();
+        }
+
         protected override void OnResume()
         {
             base.OnResume();
@@ -104,13 +110,20 @@ namespace DortaVanCliente.Droid.ConductorPreferido
                 {
                     StartLoading();
 
-                    // Convert.FromBase64String throws FormatException on input that is not valid
-                    // Base64. The decoded bytes are read as ASCII before being sent to the view
-                    // model.
-                    byte[] data_ = Convert.FromBase64String(driver);
-                    string decodedString = Encoding.ASCII.GetString(data_);
+                    // The decoded bytes are read as ASCII before being sent to the view model. Text
+                    // that is not valid Base64 holds no driver.
+                    try
+                    {
+                        byte[] data_ = Convert.FromBase64String(driver);
+                        string decodedString = Encoding.ASCII.GetString(data_);
 
-                    ConductorViewModel.Instance.ClienteAgregarConductorPreferido(decodedString);
+                        ConductorViewModel.Instance.ClienteAgregarConductorPreferido(decodedString);
+                    }
+                    catch (FormatException)
+                    {
+                        StopLoading(true);
+                        SendToast("El codigo QR no contiene informacion del conductor");
+                    }
                 }
                 else
                 {

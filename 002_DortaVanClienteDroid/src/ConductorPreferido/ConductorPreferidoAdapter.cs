@@ -8,6 +8,7 @@ using DortaVan.PCL.Models.Conductor;
 using DortaVanCliente.Droid;
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 
 namespace DortaVanCliente.Droid.ConductorPreferido
 {
@@ -23,8 +24,16 @@ namespace DortaVanCliente.Droid.ConductorPreferido
 
             // CollectionChanged may be raised off the UI thread, so the refresh is marshalled to
             // it. NotifyDataSetChanged redraws the whole list.
-            _viewModel.CollectionChanged += (sender, args) => _context.RunOnUiThread(NotifyDataSetChanged);
+            _viewModel.CollectionChanged += _viewModel_CollectionChanged;
         }
+
+        void _viewModel_CollectionChanged(object sender, NotifyCollectionChangedEventArgs args) => _context.RunOnUiThread(NotifyDataSetChanged);
+
+        /// <summary>
+        /// Detaches from the shared collection, which outlives the screen; the screen calls it
+        /// when it is destroyed.
+        /// </summary>
+        public void Release() => _viewModel.CollectionChanged -= _viewModel_CollectionChanged;
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {

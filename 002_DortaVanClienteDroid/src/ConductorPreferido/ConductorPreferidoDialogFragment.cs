@@ -101,6 +101,12 @@ namespace DortaVanCliente.Droid.ConductorPreferido
             this.Dismiss();
         }
 
+        public override void OnDestroyView()
+        {
+            base.OnDestroyView();
+            _adapter.Release();
+        }
+
         /// <summary>
         /// Any failure yields the literal string "Exception" instead of throwing, so callers must
         /// compare against that value.

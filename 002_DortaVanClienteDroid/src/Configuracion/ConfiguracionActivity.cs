@@ -58,6 +58,12 @@ namespace DortaVanCliente.Droid.Configuracion
             UbicacionViewModel.Instance.OnFinishDeletingDirecciones -= Instance_OnFinishDeletingDirecciones;
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            _adapter.Release();
+        }
+
         protected override void OnResume()
         {
             base.OnResume();
@@ -236,25 +242,25 @@ namespace DortaVanCliente.Droid.Configuracion
             _btnAgregarUbicacion.Click += ButtonIrAgregarUbicacion_Click;
 
             StartLoading();
-            // Completion is reported through OnFinishLoadingDirecciones, which only stops the
-            // spinner on success; a failed load leaves it running.
+            // Completion is reported through OnFinishLoadingDirecciones, which stops the spinner
+            // whether the load succeeded or failed.
             await UbicacionViewModel.Instance.ClienteObtenerListaDirecciones();
         }
 
         private void Instance_OnFinishLoadingDirecciones(object sender, BaseListEventArgs e)
         {
-            if (e.Success)
-            {
-                StopLoading();
-            }
+            StopLoading();
         }
 
         private void Instance_OnFinishDeletingDirecciones(object sender, BaseEventArgs e)
         {
             // After a successful delete the list is reloaded instead of removing the item locally;
-            // the spinner started before deleting is left for the load handler to stop.
+            // the spinner started before deleting is left for the load handler to stop. A failed
+            // delete stops it here.
             if (e.Success)
                 UbicacionViewModel.Instance.ClienteObtenerListaDirecciones();
+            else
+                StopLoading();
         }
     }
 
@@ -275,11 +281,19 @@ namespace DortaVanCliente.Droid.Configuracion
 
             // Collection changes may arrive from a background thread, so the refresh is posted to
             // the UI thread.
-            _viewModel.CollectionChanged += (sender, args) =>
-            {
-                _context.RunOnUiThread(NotifyDataSetChanged);
-            };
+            _viewModel.CollectionChanged += _viewModel_CollectionChanged;
         }
+
+        private void _viewModel_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
+        {
+            _context.RunOnUiThread(NotifyDataSetChanged);
+        }
+
+        /// <summary>
+        /// Detaches from the shared collection, which outlives the screen; the screen calls it
+        /// when it is destroyed.
+        /// </summary>
+        public void Release() => _viewModel.CollectionChanged -= _viewModel_CollectionChanged;
 
         public override global::AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {

@@ -46,6 +46,12 @@ namespace DortaVanCliente.Droid.FormaPago
             TarjetasViewModel.Instance.OnObtenerTarjetasFinished -= Instance_OnObtenerTarjetasFinished;
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            _adapter.Release();
+        }
+
         protected override void OnResume()
         {
             base.OnResume();

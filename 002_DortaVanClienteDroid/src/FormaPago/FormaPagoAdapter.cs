@@ -54,5 +54,11 @@ namespace DortaVanCliente.Droid.FormaPago
                 _context.RunOnUiThread(NotifyDataSetChanged);
         }
 
+        /// <summary>
+        /// Detaches from the shared collection, which outlives the screen; the screen calls it
+        /// when it is destroyed.
+        /// </summary>
+        public void Release() => _viewModel.CollectionChanged -= _viewModel_CollectionChanged;
+
     }
 }

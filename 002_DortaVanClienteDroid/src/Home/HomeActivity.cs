@@ -65,6 +65,7 @@ namespace DortaVanCliente.Droid.Home
         // Each polling loop runs while this still holds the value it started with.
         private int _sondeo;
         private MyDataReceiver _receiver;
+        private ConductorDocumentoAdapter _documentosAdapter;
 
         protected override int LayoutResource => Resource.Layout.activity_home;
 
@@ -129,6 +130,12 @@ namespace DortaVanCliente.Droid.Home
             LocalBroadcastManager.GetInstance(this).UnregisterReceiver(_receiver);
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            _documentosAdapter.Release();
+        }
+
         /// <summary>
         /// The toolbar button opens and closes the menu.
         /// </summary>
@@ -183,7 +190,8 @@ namespace DortaVanCliente.Droid.Home
             _tvVehiculo = FindViewById<TextView>(Resource.Id.tvVehiculo);
             _tvTiempo = FindViewById<TextView>(Resource.Id.tv_tiempoLlegada);
             _btnScanner = FindViewById<Button>(Resource.Id.btnScanner);
-            FindViewById<RecyclerView>(Resource.Id.rvDocumentos).SetAdapter(new ConductorDocumentoAdapter(this, ConductorViewModel.Instance.documentoConductor));
+            _documentosAdapter = new ConductorDocumentoAdapter(this, ConductorViewModel.Instance.documentoConductor);
+            FindViewById<RecyclerView>(Resource.Id.rvDocumentos).SetAdapter(_documentosAdapter);
 
             foreach (var id in new[] { Resource.Id.btnMenuMisViajes, Resource.Id.btnMenuFormasPago, Resource.Id.btnMenuConductorPreferido,
                 Resource.Id.btnMenuConfiguracion, Resource.Id.btnMenuTerminos, Resource.Id.btnMenuCerrarSesion })

@@ -183,6 +183,7 @@ namespace DortaVanCliente.Droid.Login
             _etCodigoSeguridad3 = FindViewById<EditText>(Resource.Id.editTextCodigo3);
             _etCodigoSeguridad4 = FindViewById<EditText>(Resource.Id.editTextCodigo4);
 
+            _btnRecuperarContrasena = FindViewById<Button>(Resource.Id.buttonRecuperarContrasena);
             _btnEnviarCodigo = FindViewById<Button>(Resource.Id.buttonEnviarCodigo);
             _btnConfirmarCodigo = FindViewById<Button>(Resource.Id.buttonConfirmarCodigo);
             _btnReenviarCodigo = FindViewById<Button>(Resource.Id.buttonReenviarCodigo);
@@ -193,6 +194,7 @@ namespace DortaVanCliente.Droid.Login
             _etCodigoSeguridad3.AfterTextChanged += TextViewCodigo3_AfterTextChanged;
             _etCodigoSeguridad4.AfterTextChanged += TextViewCodigo4_AfterTextChanged;
 
+            _btnRecuperarContrasena.Click += ButtonRecuperarContrasena_Click;
             _btnEnviarCodigo.Click += ButtonEnviarCodigo_Click;
             _btnConfirmarCodigo.Click += ButtonConfirmarCodigo_Click;
             _btnReenviarCodigo.Click += ButtonReenviarCodigo_Click;

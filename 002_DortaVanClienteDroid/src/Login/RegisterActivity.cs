@@ -212,7 +212,7 @@ namespace DortaVanCliente.Droid.Login
                     byteFoto = _profilePictureAsBitmap == null ? null : BitmapHelper.LoadBitmapToBase64(_profilePictureAsBitmap)
                 };
 
-                await AuthViewModel.Instance.ClienteRegistrarUsuario(profile);
+                await AuthViewModel.Instance.ClienteRegistrarUsuario(profile, _userCodigoSeguridad);
             } else 
             {                                
                 SendToast("los codigos no coinciden");

@@ -34,14 +34,19 @@ namespace DortaVanCliente.Droid.MisViajes
             // Started before GrabViews issues the request. Only the finish handler stops it.
             StartLoading();
 
+            // Attached from creation to destruction, so a reply that arrives while the screen is
+            // paused is still shown.
+            ServicioViewModel.Instance.OnFinishLoadingHistorialServicio += Instance_OnFinishLoadingHistorialServicio;
+
             GrabViews();
         }
 
-        protected override void OnPause()
+        protected override void OnDestroy()
         {
-            base.OnPause();
+            base.OnDestroy();
 
             ServicioViewModel.Instance.OnFinishLoadingHistorialServicio -= Instance_OnFinishLoadingHistorialServicio;
+            _adapter.Release();
         }
 
         protected override void OnResume()
@@ -49,8 +54,6 @@ namespace DortaVanCliente.Droid.MisViajes
             base.OnResume();
 
             SupportActionBar.Title = GetString(Resource.String.title_activity_mis_viajes);
-
-            ServicioViewModel.Instance.OnFinishLoadingHistorialServicio += Instance_OnFinishLoadingHistorialServicio;
 
             // _adapter is created in OnCreate, which runs before OnResume, so it is set here. The
             // refresh shows any changes made to the collection while paused.
@@ -108,7 +111,7 @@ namespace DortaVanCliente.Droid.MisViajes
             recyclerView.SetAdapter(_adapter);
             _adapter.Button1Click += Adapter_CardClicked;
 
-            // Loading is stopped in the finish handler only after OnResume has subscribed it.
+            // Loading is stopped in the finish handler, subscribed in OnCreate.
             await ServicioViewModel.Instance.ClienteObtenerListaHistorialServicio();
         }
 

@@ -5,6 +5,7 @@ using AndroidX.RecyclerView.Widget;
 using DortaVan.PCL.Models.Servicios;
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 
 namespace DortaVanCliente.Droid.MisViajes
 {
@@ -24,11 +25,19 @@ namespace DortaVanCliente.Droid.MisViajes
             _context = context ?? throw new ArgumentNullException("context");
             // CollectionChanged can be raised on the thread that changed the collection.
             // RecyclerView must be notified on the UI thread, so the refresh is posted there.
-            _viewModel.CollectionChanged += (sender, args) =>
-            {
-                _context.RunOnUiThread(NotifyDataSetChanged);
-            };
+            _viewModel.CollectionChanged += _viewModel_CollectionChanged;
         }
+
+        void _viewModel_CollectionChanged(object sender, NotifyCollectionChangedEventArgs args)
+        {
+            _context.RunOnUiThread(NotifyDataSetChanged);
+        }
+
+        /// <summary>
+        /// Detaches from the shared collection, which outlives the screen; the screen calls it
+        /// when it is destroyed.
+        /// </summary>
+        public void Release() => _viewModel.CollectionChanged -= _viewModel_CollectionChanged;
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {

@@ -30,25 +30,22 @@ namespace DortaVanCliente.Droid.Soporte
         {
             base.OnCreate(savedInstanceState);
 
+            // Attached from creation to destruction, so a result that arrives while paused is
+            // still shown.
+            SoporteViewModel.Instance.OnObtenerTerminosCondicionesFinished += Instance_OnObtenerTerminosCondicionesFinished;
+
             grabView();
         }
 
         /// <summary>
-        /// Unsubscribing from the singleton view model here stops it from holding this activity in
-        /// the background. A result that arrives while paused is not shown.
+        /// Unsubscribing from the singleton view model here stops it from holding this activity
+        /// once it is gone.
         /// </summary>
-        protected override void OnPause()
+        protected override void OnDestroy()
         {
-            base.OnPause();
+            base.OnDestroy();
 
             SoporteViewModel.Instance.OnObtenerTerminosCondicionesFinished -= Instance_OnObtenerTerminosCondicionesFinished;
-        }
-
-        protected override void OnResume()
-        {
-            base.OnResume();
-
-            SoporteViewModel.Instance.OnObtenerTerminosCondicionesFinished += Instance_OnObtenerTerminosCondicionesFinished;
         }
 
         public override bool OnOptionsItemSelected(Android.Views.IMenuItem item)

@@ -68,6 +68,12 @@ namespace DortaVanCliente.Droid.Home.ConductorDocumento
                 // notified on it.
                 _context.RunOnUiThread(NotifyDataSetChanged);
         }
+
+        /// <summary>
+        /// Detaches from the shared collection, which outlives the screen; the screen calls it
+        /// when it is destroyed.
+        /// </summary>
+        public void Release() => _viewModel.CollectionChanged -= _viewModelOnCollectionChanged;
         
     }
 }

@@ -34,8 +34,7 @@ namespace DortaVanCliente.Droid.Home.ConductorPreferidoSelect
         {
             _viewModel = viewModel;
             _context = context ?? throw new ArgumentNullException(nameof(context));
-            // Any change to the shared collection redraws the whole list. Nothing here removes
-            // this handler, so the collection keeps a reference to the adapter.
+            // Any change to the shared collection redraws the whole list, until Release.
             _viewModel.CollectionChanged += _viewModelOnCollectionChanged;
         }
 
@@ -57,9 +56,17 @@ namespace DortaVanCliente.Droid.Home.ConductorPreferidoSelect
                 return;
 
             // A conductorID of zero or below marks an entry with no real driver. Only the name is
-            // set, and the other detail views are hidden.
+            // set, and the other detail views are hidden; a driver row shows them again, since
+            // holders are reused.
             if (model.conductorID > 0)
             {
+                vh._ll_docs.Visibility = ViewStates.Visible;
+                vh._ll_tipo.Visibility = ViewStates.Visible;
+                vh._ll_celular.Visibility = ViewStates.Visible;
+                vh._tv_tiempoLlegada.Visibility = ViewStates.Visible;
+                vh._iva_foto_conductor.Visibility = ViewStates.Visible;
+                vh._iv_documentos.Visibility = ViewStates.Visible;
+                vh._iv_celular.Visibility = ViewStates.Visible;
                 vh._tv_nombreConductor.Text = model.conductorNombre;
                 vh._tv_tiempoLlegada.Text = "Tiempo de llegada en: " + model.tiempoLlegada;
                 vh._tv_celular.Text = model.celular;
@@ -121,6 +128,12 @@ namespace DortaVanCliente.Droid.Home.ConductorPreferidoSelect
             // the UI thread, so the refresh is posted there.
             _context.RunOnUiThread(NotifyDataSetChanged);
         }
+
+        /// <summary>
+        /// Detaches from the shared collection, which outlives the screen; the screen calls it
+        /// when it is destroyed.
+        /// </summary>
+        public void Release() => _viewModel.CollectionChanged -= _viewModelOnCollectionChanged;
 
     }
 }

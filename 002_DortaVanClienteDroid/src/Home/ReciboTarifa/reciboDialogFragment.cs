@@ -65,8 +65,15 @@ namespace DortaVanCliente.Droid.Home.ReciboTarifa
         public static reciboDialogFragment instancia = null;
 
         /// <summary>
-        /// Addresses come in through the constructor, so they are lost if Android recreates the
-        /// fragment with its default constructor.
+        /// Android recreates the fragment (after a rotation or a process restore) with this
+        /// parameterless constructor, and the addresses are then lost.
+        /// </summary>
+        public reciboDialogFragment()
+        {
+        }
+
+        /// <summary>
+        /// Addresses come in through this constructor.
         /// </summary>
         public reciboDialogFragment(string direccionInicio, string direccionFin)
         {

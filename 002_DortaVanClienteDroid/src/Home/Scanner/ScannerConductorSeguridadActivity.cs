@@ -69,10 +69,12 @@ namespace DortaVanCliente.Droid.Home.Scanner
         {
             base.OnResume();
 
-            // Finish does not stop this method, so GrabViews and StartScanning still run when
-            // permission is missing.
+            // Without camera permission the screen closes and the camera is not opened.
             if (!PermissionsHelper.ValidatePermissionsForCamera())
+            {
                 this.Finish();
+                return;
+            }
 
             GrabViews();
             StartScanning();

@@ -75,6 +75,10 @@ namespace DortaVanCliente.Droid.MisViajes.Detalle
 
         GoogleMap _googleMap;
         /// <summary>
+        /// Set when the detail has arrived, so OnMapReady draws it if the map comes later.
+        /// </summary>
+        bool detalleCargado;
+        /// <summary>
         /// Placeholders in order: origin latitude, origin longitude, destination latitude,
         /// destination longitude. The key is appended in OnCreate.
         /// </summary>
@@ -105,14 +109,18 @@ namespace DortaVanCliente.Droid.MisViajes.Detalle
 
             StartLoading();
 
+            // Attached from creation to destruction, so a reply that arrives while the screen is
+            // paused is still shown.
+            ServicioViewModel.Instance.OnFinishLoadingHistorialServicioDetalle += Instance_OnFinishLoadingHistorialServicioDetalle;
+
             GrabViews();
 
             InitMap();
         }
 
-        protected override void OnPause()
+        protected override void OnDestroy()
         {
-            base.OnPause();
+            base.OnDestroy();
 
             ServicioViewModel.Instance.OnFinishLoadingHistorialServicioDetalle -= Instance_OnFinishLoadingHistorialServicioDetalle;
         }
@@ -122,8 +130,6 @@ namespace DortaVanCliente.Droid.MisViajes.Detalle
             base.OnResume();
 
             ToolbarTitle = GetString(Resource.String.title_activity_mis_viajes_detalle);
-
-            ServicioViewModel.Instance.OnFinishLoadingHistorialServicioDetalle += Instance_OnFinishLoadingHistorialServicioDetalle;
 
             // Attaching on resume routes address results to this instance.
             _resultReceiver.SetReceiver(this);
@@ -300,6 +306,9 @@ namespace DortaVanCliente.Droid.MisViajes.Detalle
         public void OnMapReady(GoogleMap googleMap)
         {
             _googleMap = googleMap;
+
+            if (detalleCargado)
+                drawMarkers();
         }
 
         /// <summary>
@@ -455,7 +464,10 @@ namespace DortaVanCliente.Droid.MisViajes.Detalle
                 { }
 
                 // The fields are filled first, so the text shows even if drawing the map throws.
-                drawMarkers();
+                // With no map yet, OnMapReady draws the markers when it arrives.
+                detalleCargado = true;
+                if (_googleMap != null)
+                    drawMarkers();
 
                 if (ServicioViewModel.Instance.historialServicioDetalle.UbicacionLatitudFin != null &&
                 ServicioViewModel.Instance.historialServicioDetalle.UbicacionLongitudFin != null)
@@ -480,6 +492,7 @@ namespace DortaVanCliente.Droid.MisViajes.Detalle
             }
             else
             {
+                StopLoading(true);
                 SendToast(e.Message);
             }
         }

@@ -13,7 +13,11 @@ namespace Plugin.CurrentActivity
     {
         readonly WeakReference<BaseActivity> currentActivity = new WeakReference<BaseActivity>(null);
 
-        public BaseActivity Activity => currentActivity.TryGetTarget(out var activity) ? activity : null;
+        public BaseActivity Activity
+        {
+            get => currentActivity.TryGetTarget(out var activity) ? activity : null;
+            set => currentActivity.SetTarget(value);
+        }
 
         void Raise(Activity activity, ActivityEvent ev)
         {

@@ -63,11 +63,15 @@ namespace Plugin.CurrentActivity
             }
             set
             {
-                // Only the first assignment has an effect, and it just registers the listener. The
-                // assigned activity is not stored; the getter reports the listener's activity.
+                // The first assignment also registers the listener. The assigned activity is stored on
+                // the listener, which the getter reports until a later lifecycle step replaces it.
                 if (lifecycleListener == null)
                 {
                     Init(value, null);
+                }
+                else
+                {
+                    lifecycleListener.Activity = value;
                 }
             }
         }
@@ -97,11 +101,12 @@ namespace Plugin.CurrentActivity
         }
 
         /// <summary>
-        /// The bundle is ignored. The activity is used only to reach its Application.
+        /// The bundle is ignored. The activity reaches its Application and becomes the current one.
         /// </summary>
         public void Init(Activity activity, Bundle bundle)
         {
             Init(activity.Application);
+            lifecycleListener.Activity = activity as BaseActivity;
         }
 
     }
