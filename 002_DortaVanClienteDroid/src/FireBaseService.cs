@@ -155,6 +155,7 @@ namespace DortaVanCliente.Droid
             notificationManager.Notify(MainActivity.NOTIFICATION_ID, notificationBuilder.Build());
             // Plays the raw alert clip in addition to the notification's own sound.
             MediaPlayer player = MediaPlayer.Create(this, Resource.Raw.alert);
+            player.Completion += (s, e) => player.Release();
             player.Start();
         }
 

@@ -675,7 +675,9 @@ namespace Android.Media
     public class MediaPlayer : Java.Lang.Object
     {
         public static MediaPlayer Create(Context context, int resid) => new MediaPlayer();
-        public void Start() { }
+        public event EventHandler Completion;
+        public void Start() => Completion?.Invoke(this, EventArgs.Empty);
+        public void Release() { }
     }
 
     /// <summary>Reads no EXIF data: every attribute answers its default.</summary>

@@ -18,8 +18,8 @@ namespace DortaVanCliente.Droid.ConductorPreferido
     public class ConductorPreferidoDialogFragment : AppCompatDialogFragment
     {
         /// <summary>
-        /// Holds the most recently constructed dialog. It is cleared when the dialog is closed
-        /// through its buttons, but not when a list item is picked.
+        /// Holds the most recently constructed dialog. It is cleared when the dialog is closed,
+        /// through its buttons or by picking a list item.
         /// </summary>
         public static ConductorPreferidoDialogFragment instancia;
 
@@ -98,6 +98,7 @@ namespace DortaVanCliente.Droid.ConductorPreferido
             conductorId = ConductorViewModel.Instance.conductorPreferidoTiempo[e.Position].conductorID;
             Log.Debug("flx", "Adapter_ConductorPreferidoClicked w:" + conductorId);
             DialogConductorPreferidoClosed?.Invoke(this, new DropConductorPreferidoEventArgs() { conductorID = conductorId });
+            instancia = null;
             this.Dismiss();
         }
 

@@ -168,16 +168,15 @@ namespace DortaVanCliente.Droid.Configuracion
         private void Adapter_EliminarDireccionClicked(object sender, RecyclerClickEventArgs e)
         {
             AlertDialog.Builder darName = new AlertDialog.Builder(this);
+            // The address is read when the dialog opens, so a reload while it is open cannot change
+            // which one "Si" deletes.
+            var direccionCliente = UbicacionViewModel.Instance.clienteDirecciones[e.Position];
 
             darName.SetTitle(string.Empty)
                 .SetMessage("¿Desea eliminar esta dirección?")
                 .SetPositiveButton("Si", (obj, eventArgs) =>
                 {
                     StartLoading();
-                    // The index is read when "Si" is pressed, not when the dialog opens, so it
-                    // refers to whatever item sits at that position in the collection at that
-                    // moment.
-                    var direccionCliente = UbicacionViewModel.Instance.clienteDirecciones[e.Position];
                     UbicacionViewModel.Instance.ClienteEliminarDirecciones(direccionCliente.IdClienteDirecciones);
                 })
                 .SetNegativeButton("no", (obj, eventArgs) =>

@@ -145,7 +145,7 @@ namespace DortaVanCliente.Droid.Login
             }
             catch (Exception e)
             {
-
+                SendToast("No se pudo cargar la foto.");
             }
         }
         #endregion   
@@ -193,6 +193,7 @@ namespace DortaVanCliente.Droid.Login
             if (!ValidarInputCodigoSeguridad())
             {
                 StopLoading(true);
+                return;
             }
             
             string _userCodigoSeguridad = (_etCodigoSeguridad1.Text + _etCodigoSeguridad2.Text + _etCodigoSeguridad3.Text + _etCodigoSeguridad4.Text).ToString();

@@ -101,6 +101,7 @@ namespace DortaVanCliente.Droid.MiPerfil
             }
             catch (Exception)
             {
+                SendToast("No se pudo cargar la foto.");
             }
         }
         #endregion

@@ -343,10 +343,10 @@ namespace DortaVanCliente.Droid.Home.ReciboTarifa
             _llComentarios.Visibility = ViewStates.Gone;
             tipoQuejaDesc = "";
             _etComentario.Text = "";
-            _btnCalifSi.SetBackgroundDrawable(Context.GetDrawable(Resource.Drawable.botonRecibo));
+            // The colour is set before the drawable, which replaces it, so the chosen button keeps
+            // botonRecibo and the other gets botonReciboB, showing which answer is active.
             _btnCalifSi.SetBackgroundColor(Android.Graphics.Color.White);
-            // The chosen button gets botonRecibo on white and the other botonReciboB, showing
-            // which answer is active.
+            _btnCalifSi.SetBackgroundDrawable(Context.GetDrawable(Resource.Drawable.botonRecibo));
             _btnCalifNo.SetBackgroundDrawable(Context.GetDrawable(Resource.Drawable.botonReciboB));
         }
 
@@ -355,8 +355,8 @@ namespace DortaVanCliente.Droid.Home.ReciboTarifa
             servicioBueno = false;
             _llTipoQueja.Visibility = ViewStates.Visible;
             _llComentarios.Visibility = ViewStates.Visible;
-            _btnCalifNo.SetBackgroundDrawable(Context.GetDrawable(Resource.Drawable.botonRecibo));
             _btnCalifNo.SetBackgroundColor(Android.Graphics.Color.White);
+            _btnCalifNo.SetBackgroundDrawable(Context.GetDrawable(Resource.Drawable.botonRecibo));
             _btnCalifSi.SetBackgroundDrawable(Context.GetDrawable(Resource.Drawable.botonReciboB));
             if (TarifaViewModel.Instance.tipoQuejaDesc.Count > 0)
             {

@@ -228,7 +228,7 @@ namespace DortaVanCliente.Droid.MisViajes.Detalle
             //Paso 1 : Crear una URL para las rutas de Google.
             if (_markerInicio != null && _markerFin != null)
             {
-                string urlHttpRequestDirectioDrive = string.Format(strGoogleDirectionUrl,
+                string urlHttpRequestDirectioDrive = string.Format(System.Globalization.CultureInfo.InvariantCulture, strGoogleDirectionUrl,
                     ServicioViewModel.Instance.historialServicioDetalle.UbicacionLatitudInicio,
                     ServicioViewModel.Instance.historialServicioDetalle.UbicacionLongitudInicio,
                     ServicioViewModel.Instance.historialServicioDetalle.UbicacionLatitudFin,
