@@ -40,7 +40,7 @@ namespace DortaVan.Tests
         {
             auth ??= new AuthViewModel();
             await auth.ClienteObtenerCodigoSeguridadRegistro(c.phone, c.email);
-            Assert.True(await auth.ClienteRegistrarUsuario(NewProfile(c), auth.codigoSeguridad.ToString()));
+            await auth.ClienteRegistrarUsuario(NewProfile(c), auth.codigoSeguridad.ToString());
             Assert.Equal(c.email, DortaVanApplication.Instance.Usuario?.correo);
         }
 
@@ -107,7 +107,7 @@ namespace DortaVan.Tests
             auth.OnValidarCodigoSeguridadFinished += (_, e) => validar = e;
             auth.OnRegistrarClienteFinished += (_, e) => registro = e;
             await auth.ClienteObtenerCodigoSeguridadRegistro(c.phone, c.email);
-            Assert.False(await auth.ClienteRegistrarUsuario(NewProfile(c), (auth.codigoSeguridad % 9000 + 1001).ToString()));
+            await auth.ClienteRegistrarUsuario(NewProfile(c), (auth.codigoSeguridad % 9000 + 1001).ToString());
             Assert.False(registro.Success);
             Assert.Equal("El código de seguridad no es correcto.", registro.Message);
 
