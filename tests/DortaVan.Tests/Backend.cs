@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using DortaVan.PCL;
@@ -81,6 +84,25 @@ namespace DortaVan.Tests
         {
             var n = Interlocked.Increment(ref counter) + Environment.TickCount % 100000 * 100;
             return ($"686{n:D7}", $"cliente{n}@correo.mx");
+        }
+
+        /// <summary>Points the library at a loopback port that refuses connections, until disposed.</summary>
+        public static IDisposable Offline()
+        {
+            var url = typeof(DortaVanApiConfig).GetField("URL_API", BindingFlags.NonPublic | BindingFlags.Static);
+            var old = url.GetValue(null);
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            url.SetValue(null, $"http://127.0.0.1:{((IPEndPoint)port.LocalEndpoint).Port}/");
+            port.Stop();
+            return new Restore(() => url.SetValue(null, old));
+        }
+
+        sealed class Restore : IDisposable
+        {
+            readonly Action undo;
+            public Restore(Action undo) { this.undo = undo; }
+            public void Dispose() => undo();
         }
 
         /// <summary>Points the library at the stand-in as the app's start does.</summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using Android.App;
@@ -11,7 +9,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using DortaVan.PCL;
-using DortaVan.PCL.Configuration;
 using DortaVan.PCL.Models.Auth;
 using DortaVan.PCL.Models.Servicios;
 using DortaVan.PCL.ViewModels;
@@ -77,18 +74,6 @@ namespace DortaVan.Tests
 
         string LastToast => Device.Toasts.LastOrDefault();
 
-        /// <summary>Runs the steps with the library pointed at a port that refuses connections.</summary>
-        void Offline(Action steps)
-        {
-            var url = typeof(DortaVanApiConfig).GetField("URL_API", BindingFlags.NonPublic | BindingFlags.Static);
-            var old = url.GetValue(null);
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            url.SetValue(null, $"http://127.0.0.1:{((IPEndPoint)port.LocalEndpoint).Port}/");
-            port.Stop();
-            try { steps(); } finally { url.SetValue(null, old); }
-        }
-
         /// <summary>A ride asked for through the library and driven to its end through the driver's routes.</summary>
         ServicioActual Ride(string km, string min, bool withEnd = true)
         {
@@ -133,17 +118,20 @@ namespace DortaVan.Tests
         {
             SignedIn();
             Lib(() => new UbicacionViewModel().ClienteGuardarDirecciones("Casa", "Calz. Justo Sierra 1200", "32.63", "-115.43"));
-            Offline(() => Open<ConfiguracionActivity>());
+            using (Backend.Offline())
+                Open<ConfiguracionActivity>();
             Assert.False(Shown("spinnerCargando"));
 
             Run("back");
             Open<ConfiguracionActivity>();
-            Offline(() => Run("row ubicacionesListView 0 ivEliminarDireccion", "dialog ok"));
+            using (Backend.Offline())
+                Run("row ubicacionesListView 0 ivEliminarDireccion", "dialog ok");
             Assert.False(Shown("spinnerCargando"));
             Assert.Single(Rows("ubicacionesListView"));
 
             Run("back");
-            Offline(() => Open<MisViajesDetalleActivity>());
+            using (Backend.Offline())
+                Open<MisViajesDetalleActivity>();
             Assert.StartsWith("Hubo un problema al conectarse", LastToast);
             Assert.False(Shown("frameProgressBarHolder"));
         }

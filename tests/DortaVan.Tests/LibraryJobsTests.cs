@@ -1,12 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Threading.Tasks;
 using DortaVan.PCL;
-using DortaVan.PCL.Configuration;
 using DortaVan.PCL.EventArgs;
 using DortaVan.PCL.Helpers;
 using DortaVan.PCL.Interfaces;
@@ -224,21 +220,10 @@ namespace DortaVan.Tests
             tarjetas.OnObtenerTarjetasFinished += (_, e) => lista = e;
             await soporte.ClienteObtenerTerminosCondiciones();
 
-            var field = typeof(DortaVanApiConfig).GetField("URL_API", BindingFlags.NonPublic | BindingFlags.Static);
-            var old = field.GetValue(null);
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            var port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            try
+            using (Backend.Offline())
             {
-                field.SetValue(null, $"http://127.0.0.1:{port}/");
                 await soporte.ClienteObtenerTerminosCondiciones();
                 await tarjetas.ObtenerTarjetas();
-            }
-            finally
-            {
-                field.SetValue(null, old);
             }
 
             Assert.False(terminos.Success);
