@@ -348,9 +348,7 @@ namespace DortaVan.PCL.Services
                 // CodigoOk.
                 if (bool.TryParse(respuesta, out boolResult))
                 {
-                    // For a string TryParse has just accepted, Convert.ToBoolean gives the same
-                    // value, so boolResult would hold it too.
-                    calificacionResponse.Calificado = Convert.ToBoolean(respuesta);
+                    calificacionResponse.Calificado = boolResult;
                 }
 
 
@@ -541,7 +539,7 @@ namespace DortaVan.PCL.Services
                 // tell "not cancelled" from "unreadable response" by the status alone.
                 if (bool.TryParse(respuesta, out boolResult))
                 {
-                    servicioCancelado.IsCancelado = Convert.ToBoolean(respuesta);
+                    servicioCancelado.IsCancelado = boolResult;
                 }
                 else
                 {
