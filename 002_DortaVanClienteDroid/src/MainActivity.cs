@@ -298,12 +298,11 @@ namespace DortaVanCliente.Droid
 
         private async void LoginWithSavedCredentials(AuthMethods savedLogin)
         {
-            var login = savedLogin;
             var username = SecureStorageHelper.GetUsernameAsync();
             var password = SecureStorageHelper.GetPasswordAsync();
             // Both secure-storage reads start before either is awaited, so they run concurrently;
             // the result arrives through OnIniciarSesionFinished, not through a return value.
-            await AuthViewModel.Instance.ClienteIniciarSesion(login, await username, await password);
+            await AuthViewModel.Instance.ClienteIniciarSesion(savedLogin, await username, await password);
         }
 
         private void Instance_OnIniciarSesionFinished(object sender, LoginEventArgs e)
@@ -359,9 +358,9 @@ namespace DortaVanCliente.Droid
 
         void CreateNotificationChannel()
         {
-            // NotificationChannel exists only from API 26, so the cast version check must stay
-            // ahead of its construction.
-            if ((int)Build.VERSION.SdkInt < 26)
+            // NotificationChannel exists only from API 26, so the version check must stay ahead
+            // of its construction.
+            if (Build.VERSION.SdkInt < BuildVersionCodes.O)
             {
                 // Notification channels are new in API 26 (and not a part of the
                 // support library). There is no need to create a notification

@@ -97,9 +97,8 @@ namespace DortaVanCliente.Droid.ConductorPreferido
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
-            // 5127 is the request code used to start the scanner. The scanned text must be a URI
-            // whose "chofer" query parameter holds Base64 text.
-            if (requestCode == 5127 &&
+            // The scanned text must be a URI whose "chofer" query parameter holds Base64 text.
+            if (requestCode == ScannerConductorSeguridadActivity.ScannerRequest &&
                 resultCode == Result.Ok &&
                 !string.IsNullOrEmpty(data.Extras.GetString("contentQR")))
             {
@@ -130,9 +129,9 @@ namespace DortaVanCliente.Droid.ConductorPreferido
                     SendToast("El codigo QR no contiene informacion del conductor");
                 }
             }
-            // 5421 is the request code for the search screen. A result of Ok means it has already
-            // saved the driver, so only a reload is needed here.
-            if (requestCode == 5421 &&
+            // A result of Ok from the search screen means it has already saved the driver, so only
+            // a reload is needed here.
+            if (requestCode == AgregarConductorPreferidoActivity.InsertConductorRequest &&
                 resultCode == Result.Ok)
             {
                 SendToast("Se ha guardado el conductor preferido");
@@ -152,8 +151,8 @@ namespace DortaVanCliente.Droid.ConductorPreferido
                     CloseFabMenu();
 
                     var intent = new Intent(this, typeof(ScannerConductorSeguridadActivity));
-                    intent.PutExtra("requestFrom", 5412);
-                    StartActivityForResult(intent, 5127);
+                    intent.PutExtra("requestFrom", ScannerConductorSeguridadActivity.RequestFromPreferido);
+                    StartActivityForResult(intent, ScannerConductorSeguridadActivity.ScannerRequest);
                 }
                 else
                 {
@@ -190,8 +189,8 @@ namespace DortaVanCliente.Droid.ConductorPreferido
             {
                 CloseFabMenu();
                 var intent = new Intent(this, typeof(ScannerConductorSeguridadActivity));
-                intent.PutExtra("requestFrom", 5412);
-                StartActivityForResult(intent, 5127);
+                intent.PutExtra("requestFrom", ScannerConductorSeguridadActivity.RequestFromPreferido);
+                StartActivityForResult(intent, ScannerConductorSeguridadActivity.ScannerRequest);
             }
             else
             {
@@ -202,7 +201,7 @@ namespace DortaVanCliente.Droid.ConductorPreferido
         private void fabUser_Clicked(object sender, EventArgs e)
         {
             CloseFabMenu();
-            StartActivityForResult(typeof(AgregarConductorPreferidoActivity), 5421);
+            StartActivityForResult(typeof(AgregarConductorPreferidoActivity), AgregarConductorPreferidoActivity.InsertConductorRequest);
         }
 
         private void bgFabMenu_Clicked(object sender, EventArgs e)

@@ -121,7 +121,7 @@ namespace DortaVanCliente.Droid.Login
                 switch (requestCode)
                 {
                     case CameraRequest: // Respuesta de la camara
-                        if ((int)resultCode == -1)
+                        if (resultCode == Result.Ok)
                         {
                             ChangeImageViewAsync(_javaPictureFile.AbsolutePath);
                         }
@@ -131,7 +131,7 @@ namespace DortaVanCliente.Droid.Login
                         }
                         break;
                     case GalleryRequest:
-                        if ((int)resultCode == -1 && resultData.Data != null)
+                        if (resultCode == Result.Ok && resultData.Data != null)
                         {
                             _profilePictureToLoad = ContentResolverHelper.ContentResolverToAbsolute(ContentResolver, resultData.Data);
                             ChangeImageViewAsync(_profilePictureToLoad);
@@ -196,7 +196,7 @@ namespace DortaVanCliente.Droid.Login
                 return;
             }
             
-            string _userCodigoSeguridad = (_etCodigoSeguridad1.Text + _etCodigoSeguridad2.Text + _etCodigoSeguridad3.Text + _etCodigoSeguridad4.Text).ToString();
+            string _userCodigoSeguridad = _etCodigoSeguridad1.Text + _etCodigoSeguridad2.Text + _etCodigoSeguridad3.Text + _etCodigoSeguridad4.Text;
                         
             if (_userCodigoSeguridad.Equals(AuthViewModel.Instance.codigoSeguridad.ToString())) {
 
