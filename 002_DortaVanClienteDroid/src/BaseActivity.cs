@@ -77,8 +77,7 @@ namespace DortaVanCliente.Droid
 
         public void SendMessage(string message, string title = null)
         {
-            Context context = this;
-            AlertDialog.Builder builder = new AlertDialog.Builder(context);
+            AlertDialog.Builder builder = new AlertDialog.Builder(this);
             builder.SetTitle(title ?? string.Empty)
                     .SetMessage(message)
                     .SetPositiveButton(Android.Resource.String.Ok, (sender, args) =>
@@ -97,10 +96,9 @@ namespace DortaVanCliente.Droid
 
         public void SendToast(string message)
         {
-            BaseActivity activity = this;
-            activity.RunOnUiThread(() =>
+            RunOnUiThread(() =>
             {
-                Toast.MakeText(activity, message, ToastLength.Long).Show();
+                Toast.MakeText(this, message, ToastLength.Long).Show();
             });
 
         }
@@ -111,8 +109,7 @@ namespace DortaVanCliente.Droid
         /// </summary>
         public void SendConfirmation(string message, string title, Action<bool> confirmationAction)
         {
-            Context context = this;
-            AlertDialog.Builder builder = new AlertDialog.Builder(context);
+            AlertDialog.Builder builder = new AlertDialog.Builder(this);
             builder.SetTitle(title ?? string.Empty)
                     .SetMessage(message)
                     .SetPositiveButton("Ok", (sender, args) =>
@@ -132,8 +129,7 @@ namespace DortaVanCliente.Droid
 
         public void SendConfirmation(string message, string title, string okLabel, string cancelLabel, Action<bool> confirmationAction)
         {
-            Context context = this;
-            AlertDialog.Builder builder = new AlertDialog.Builder(context);
+            AlertDialog.Builder builder = new AlertDialog.Builder(this);
             // Not cancelable, so the user must pick a button and confirmationAction always
             // receives true or false.
             builder.SetTitle(title ?? string.Empty)
@@ -235,8 +231,8 @@ namespace DortaVanCliente.Droid
             }
             else
             {
-                var resources = context.Resources.Configuration;
-                context.Resources.UpdateConfiguration(resources, context.Resources.DisplayMetrics);
+                var config = context.Resources.Configuration;
+                context.Resources.UpdateConfiguration(config, context.Resources.DisplayMetrics);
                 return context;
             }
         }

@@ -167,12 +167,12 @@ namespace DortaVanCliente.Droid.Configuracion
 
         private void Adapter_EliminarDireccionClicked(object sender, RecyclerClickEventArgs e)
         {
-            AlertDialog.Builder darName = new AlertDialog.Builder(this);
+            AlertDialog.Builder builder = new AlertDialog.Builder(this);
             // The address is read when the dialog opens, so a reload while it is open cannot change
             // which one "Si" deletes.
             var direccionCliente = UbicacionViewModel.Instance.clienteDirecciones[e.Position];
 
-            darName.SetTitle(string.Empty)
+            builder.SetTitle(string.Empty)
                 .SetMessage("¿Desea eliminar esta dirección?")
                 .SetPositiveButton("Si", (obj, eventArgs) =>
                 {
@@ -185,7 +185,7 @@ namespace DortaVanCliente.Droid.Configuracion
                 });
             this.RunOnUiThread(() =>
             {
-                Dialog dialog = darName.Create();
+                Dialog dialog = builder.Create();
                 dialog.Show();
             });
         }

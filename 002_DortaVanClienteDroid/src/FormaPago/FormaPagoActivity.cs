@@ -86,9 +86,8 @@ namespace DortaVanCliente.Droid.FormaPago
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            int itemId = item.ItemId;
             // The toolbar up arrow behaves like back; every other item goes to the base class.
-            if (itemId == Android.Resource.Id.Home)
+            if (item.ItemId == Android.Resource.Id.Home)
             {
                 OnBackPressed();
             }

@@ -82,7 +82,6 @@ namespace DortaVanCliente.Droid.MisViajes
 
             Intent intent = new Intent(this, typeof(MisViajesDetalleActivity));
 
-            Bundle bundle = new Bundle();
             // The detail activity reads the id with GetIntExtra and a default of 0, so the id must
             // be put as an int to be found.
             intent.PutExtra(MisViajesDetalleActivity.ExtraIntentServicioId, _selectedItem.ServicioId);

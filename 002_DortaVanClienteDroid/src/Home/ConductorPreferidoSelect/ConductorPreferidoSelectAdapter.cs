@@ -79,7 +79,7 @@ namespace DortaVanCliente.Droid.Home.ConductorPreferidoSelect
                 // A value starting with "http" is loaded as a URL. Anything else is treated as raw
                 // base64 PNG data and gets the data-URI prefix.
                 if (model.conductorFoto.StartsWith("http")){
-                    var test = ImageService.Instance
+                    ImageService.Instance
                    .LoadUrl(model.conductorFoto)
                    .DownSampleInDip(100, 0)
                    .Transform(new CircleTransformation())

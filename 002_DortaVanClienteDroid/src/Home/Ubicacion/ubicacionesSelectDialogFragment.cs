@@ -60,9 +60,9 @@ namespace DortaVanCliente.Droid.Home.Ubicacion
             _spnDireccion = view.FindViewById<Spinner>(Resource.Id.spinnerDireccion);
 
             //Llamar al ubicacion view model y llenar la lista
-            var adapterTipoViaje = new ArrayAdapter<string>(Activity, Resource.Drawable.spinner_ubicacion_seleccionada, UbicacionViewModel.Instance.clienteUbicacionDirecciones);
-            adapterTipoViaje.SetDropDownViewResource(Resource.Drawable.spinner_dropdown_dortavan);
-            this._spnDireccion.Adapter = adapterTipoViaje;
+            var adapterDirecciones = new ArrayAdapter<string>(Activity, Resource.Drawable.spinner_ubicacion_seleccionada, UbicacionViewModel.Instance.clienteUbicacionDirecciones);
+            adapterDirecciones.SetDropDownViewResource(Resource.Drawable.spinner_dropdown_dortavan);
+            this._spnDireccion.Adapter = adapterDirecciones;
             this._spnDireccion.ItemSelected += Spinner_direccionSelected;
 
             return view;

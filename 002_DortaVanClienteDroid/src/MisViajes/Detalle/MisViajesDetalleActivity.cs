@@ -235,8 +235,7 @@ namespace DortaVanCliente.Droid.MisViajes.Detalle
                     ServicioViewModel.Instance.historialServicioDetalle.UbicacionLongitudFin);
 
                 //Paso 2: Realizar una solicitud Http Request.
-                var strDirectionDriveResult = await FnHttpRequest(urlHttpRequestDirectioDrive);
-                string strResult = strDirectionDriveResult;
+                string strResult = await FnHttpRequest(urlHttpRequestDirectioDrive);
                 // "Exception" is the sentinel FnHttpRequest returns when the request fails. No
                 // route is drawn then.
                 if (strResult != "Exception")
@@ -440,10 +439,10 @@ namespace DortaVanCliente.Droid.MisViajes.Detalle
 
                 // Foto holds either an http URL or bare base64 PNG data, which gets the data URI
                 // prefix below. A null Foto throws and is swallowed, leaving the image empty.
-                var imgDoctor = ServicioViewModel.Instance.historialServicioDetalle.Foto;
+                var fotoConductor = ServicioViewModel.Instance.historialServicioDetalle.Foto;
                 try
                 {
-                    if (imgDoctor.StartsWith("http"))
+                    if (fotoConductor.StartsWith("http"))
                     {
                         ImageService.Instance
                                          .LoadUrl(ServicioViewModel.Instance.historialServicioDetalle.Foto)
