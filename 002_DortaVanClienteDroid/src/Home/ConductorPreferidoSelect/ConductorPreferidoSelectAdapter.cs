@@ -58,16 +58,17 @@ namespace DortaVanCliente.Droid.Home.ConductorPreferidoSelect
             // A conductorID of zero or below marks an entry with no real driver. Only the name is
             // set, and the other detail views are hidden; a driver row shows them again, since
             // holders are reused.
+            var detalle = model.conductorID > 0 ? ViewStates.Visible : ViewStates.Gone;
+            vh._ll_docs.Visibility = detalle;
+            vh._ll_tipo.Visibility = detalle;
+            vh._ll_celular.Visibility = detalle;
+            vh._tv_tiempoLlegada.Visibility = detalle;
+            vh._tv_nombreConductor.Text = model.conductorNombre;
+            vh._iva_foto_conductor.Visibility = detalle;
+            vh._iv_documentos.Visibility = detalle;
+            vh._iv_celular.Visibility = detalle;
             if (model.conductorID > 0)
             {
-                vh._ll_docs.Visibility = ViewStates.Visible;
-                vh._ll_tipo.Visibility = ViewStates.Visible;
-                vh._ll_celular.Visibility = ViewStates.Visible;
-                vh._tv_tiempoLlegada.Visibility = ViewStates.Visible;
-                vh._iva_foto_conductor.Visibility = ViewStates.Visible;
-                vh._iv_documentos.Visibility = ViewStates.Visible;
-                vh._iv_celular.Visibility = ViewStates.Visible;
-                vh._tv_nombreConductor.Text = model.conductorNombre;
                 vh._tv_tiempoLlegada.Text = "Tiempo de llegada en: " + model.tiempoLlegada;
                 vh._tv_celular.Text = model.celular;
                 vh._tv_tipo.Text = model.isSocio ? "Socio" : "Conductor";
@@ -94,17 +95,6 @@ namespace DortaVanCliente.Droid.Home.ConductorPreferidoSelect
                  .Into(vh._iva_foto_conductor);
                 }
                 
-            }
-            else
-            {
-                vh._ll_docs.Visibility = ViewStates.Gone;
-                vh._ll_tipo.Visibility = ViewStates.Gone;
-                vh._ll_celular.Visibility = ViewStates.Gone;
-                vh._tv_tiempoLlegada.Visibility = ViewStates.Gone;
-                vh._tv_nombreConductor.Text = model.conductorNombre;
-                vh._iva_foto_conductor.Visibility = ViewStates.Gone;
-                vh._iv_documentos.Visibility = ViewStates.Gone;
-                vh._iv_celular.Visibility = ViewStates.Gone;
             }
             return;
         }
